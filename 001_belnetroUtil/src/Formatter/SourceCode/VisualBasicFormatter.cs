@@ -1,0 +1,265 @@
+using Roslyn.Compilers.VisualBasic;
+using System;
+using System.Linq;
+using System.Text;
+
+namespace belnetro.Util.Formatter.SourceCode
+{
+    internal class VisualBasicFormatter : CodeFormatter
+    {
+        public override StringBuilder Format(string input, bool quotedIdenfifiers, bool htmlBased)
+        {
+            StringBuilder sb = FormatNow(input, quotedIdenfifiers, htmlBased);
+
+            // The highlighted markup is wrapped in a code element inside a div with class
+            // divVBCode.
+            return new StringBuilder("<div class=\"divVBCode\" >" + "<code>" + sb.ToString() + "</code>" + "</div>");
+        }
+
+
+
+        private StringBuilder FormatNow(string input, bool quotedIdenfifiers, bool htmlBased)
+        {
+            SyntaxTree tree = SyntaxTree.ParseCompilationUnit(input);
+
+            // The compilation references only the assembly that defines object. Names from that
+            // assembly or from the input itself can resolve. Any other name gives no symbol or an
+            // error type and falls through to HandleSpecialCaseIdentifiers.
+            Roslyn.Compilers.VisualBasic.SemanticModel semanticModel = Roslyn.Compilers.VisualBasic.Compilation.Create(
+                  "VisualBasicToHtmlSyntaxHighlighterCompilation",
+                  null,
+                  new[] { tree },
+                  new Roslyn.Compilers.AssemblyFileReference[] {
+                      new Roslyn.Compilers.AssemblyFileReference(typeof(object).Assembly.Location)
+                  }).GetSemanticModel(tree);
+            SyntaxWalkerEx syntaxWalkerEx = new SyntaxWalkerEx();
+            var htmlBuilder = new StringBuilder();
+            syntaxWalkerEx.DoVisit(tree.GetRoot(), semanticModel, (tk, text) =>
+                {
+                    // Plain text is HTML-encoded first and only then given markup. A CRLF becomes
+                    // a line break and a tab becomes two non-breaking spaces. For example, "a\tb"
+                    // becomes "a&nbsp;&nbsp;b".
+                    string encodedText = System.Web.HttpUtility.HtmlEncode(text).Replace("\r\n", "<br />").Replace("\t", "&nbsp;&nbsp;");
+                    text = text.Replace("\r\n", "<br />").Replace("\t", "&nbsp;&nbsp;");
+                    switch (tk)
+                    {
+                        case TokenType.Undefined:
+                            htmlBuilder.Append(encodedText);
+                            break;
+                        case TokenType.Keyword:
+                        case TokenType.Identifier:
+                        case TokenType.StringLiteral:
+                        case TokenType.CharacterLiteral:
+                        case TokenType.DisabledText:
+                        case TokenType.Comment:
+                        case TokenType.Region:
+                            // The CSS class is "VB" plus the enum member name, for example
+                            // "VBStringLiteral". Renaming a TokenType member changes the class the
+                            // stylesheet must match.
+                            htmlBuilder.Append("<span" + " class=\"VB" + tk.ToString() + "\">" + System.Web.HttpUtility.HtmlEncode(text) + "</span>");
+                            break;
+                    }
+                });
+
+
+            return htmlBuilder;
+        }
+
+
+
+        public override string[] GetTokens()
+        {
+            // This formatter always throws here and offers no token list.
+            throw new NotSupportedException();
+        }
+
+
+        private class SyntaxWalkerEx : SyntaxWalker
+        {
+            Roslyn.Compilers.VisualBasic.SemanticModel semanticModel;
+            Action<TokenType, string> writeDelegate;
+
+            public SyntaxWalkerEx() : base(false)
+            {
+            }
+
+            /// <summary>
+            /// The model and delegate are kept in fields for the whole walk. One instance therefore
+            /// serves a single DoVisit call at a time.
+            /// </summary>
+            internal void DoVisit(SyntaxNode token, Roslyn.Compilers.VisualBasic.SemanticModel semanticModel, Action<TokenType, string> writeDelegate)
+            {
+                this.semanticModel = semanticModel;
+                this.writeDelegate = writeDelegate;
+                this.Visit(token);
+            }
+
+            StringBuilder sb = new StringBuilder();
+            public override void VisitToken(SyntaxToken token)
+            {
+                // Leading trivia is visited before the token and trailing trivia after it. This
+                // keeps comments, whitespace and directives in source order in the output. Each
+                // trivia item is emitted through VisitTrivia.
+                base.VisitLeadingTrivia(token);
+                bool handled = false;
+
+                // Any token kind whose name contains "Keyword" is written as a keyword. This test
+                // runs before the kind switch, so keyword tokens never reach the identifier or
+                // literal handling.
+                if (token.Kind.ToString().Contains("Keyword"))
+                {
+                    writeDelegate(TokenType.Keyword, token.GetText());
+                    handled = true;
+                }
+                else
+                {
+                    sb.Append(token.Kind.ToString() + " : " + token.ValueText + " : " + token.GetFullText() + Environment.NewLine);
+                    switch (token.Kind)
+                    {
+                        case SyntaxKind.StringLiteralToken:
+                            writeDelegate(TokenType.StringLiteral, token.GetText());
+                            handled = true;
+                            break;
+
+                        case SyntaxKind.CharacterLiteralToken:
+                            writeDelegate(TokenType.CharacterLiteral, token.GetText());
+                            handled = true;
+                            break;
+
+                        case SyntaxKind.IdentifierToken:
+                            // A resolved type name is styled as an identifier. Fields, locals,
+                            // namespaces, parameters and properties are written as plain text. Any
+                            // other symbol kind, or one that did not resolve, is left unhandled
+                            // here.
+                            if (token.Parent is SimpleNameSyntax)
+                            {
+                                SimpleNameSyntax tokenParent = (SimpleNameSyntax)token.Parent;
+                                var symbolInfo = semanticModel.GetSymbolInfo(tokenParent);
+                                if (symbolInfo.Symbol != null && symbolInfo.Symbol.Kind != Roslyn.Compilers.VisualBasic.SymbolKind.ErrorType)
+                                {
+                                    switch (symbolInfo.Symbol.Kind)
+                                    {
+                                        case Roslyn.Compilers.VisualBasic.SymbolKind.NamedType:
+                                            writeDelegate(TokenType.Identifier, token.GetText());
+                                            handled = true;
+                                            break;
+
+                                        case Roslyn.Compilers.VisualBasic.SymbolKind.Field:
+                                        case Roslyn.Compilers.VisualBasic.SymbolKind.Local:
+                                        case Roslyn.Compilers.VisualBasic.SymbolKind.Namespace:
+                                        case Roslyn.Compilers.VisualBasic.SymbolKind.Parameter:
+                                        case Roslyn.Compilers.VisualBasic.SymbolKind.Property:
+                                            writeDelegate(TokenType.Undefined, token.GetText());
+                                            handled = true;
+                                            break;
+                                    }
+                                }
+                            }
+                            else if (token.Parent is ClassStatementSyntax)
+                            {
+                                ClassStatementSyntax tokenParent = (ClassStatementSyntax)token.Parent;
+                                var symbol = semanticModel.GetDeclaredSymbol(tokenParent);
+                                if (symbol != null && symbol.Kind != Roslyn.Compilers.VisualBasic.SymbolKind.ErrorType)
+                                {
+                                    switch (symbol.Kind)
+                                    {
+                                        case Roslyn.Compilers.VisualBasic.SymbolKind.NamedType:
+                                            writeDelegate(TokenType.Identifier, token.GetText());
+                                            handled = true;
+                                            break;
+                                    }
+                                }
+                            }
+                            break;
+                    }
+                }
+                // Every token that no branch above wrote goes through here, so each token is
+                // emitted exactly once.
+                if (!handled)
+                    HandleSpecialCaseIdentifiers(token);
+
+                base.VisitTrailingTrivia(token);
+            }
+
+            private void HandleSpecialCaseIdentifiers(SyntaxToken token)
+            {
+                switch (token.Kind)
+                {
+                    case SyntaxKind.IdentifierToken:
+                        // Syntax-shape test for identifiers the semantic model could not classify.
+                        // The argument-list cases read the first character of the token text, so
+                        // that text must be non-empty.
+                        bool isGenericType =
+                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.ImplementsClause) ||
+                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.AsNewClause) ||
+                            token.Parent.Kind == SyntaxKind.IdentifierName ||
+                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.GetTypeExpression) ||
+                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.ObjectCreationExpression && token.GetNextToken(false, false, false).Kind != SyntaxKind.OpenParenToken) ||
+                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.GetPreviousToken(false, false, false).Kind == SyntaxKind.DotToken) ||
+                            (token.Parent.Kind == SyntaxKind.IdentifierName || token.Parent.Kind == SyntaxKind.IdentifierName || token.Parent.Kind == SyntaxKind.GenericName) ||
+                            (token.Parent.Kind == SyntaxKind.GenericName && token.Parent.Parent.Kind == SyntaxKind.GetTypeExpression) ||
+                            (token.Parent.Kind == SyntaxKind.IdentifierName || token.Parent.Kind == SyntaxKind.IdentifierName || token.Parent.Kind == SyntaxKind.IdentifierName) ||
+                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.TypeArgumentList) ||
+                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.ArgumentList && token.Parent.Parent.Parent.Kind == SyntaxKind.ImplementsClause && !(token.GetPreviousToken(false, false, false).Kind == SyntaxKind.DotToken || Char.IsLower(token.GetText()[0]))) ||
+                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.ArgumentList && !(token.GetPreviousToken(false, false, false).Kind == SyntaxKind.DotToken || Char.IsLower(token.GetText()[0])));
+                        // A match is styled as an identifier and anything else is written as plain
+                        // text. Either way the token text is still emitted.
+                        if (isGenericType)
+                            writeDelegate(TokenType.Identifier, token.GetText());
+                        else
+                        {
+                            writeDelegate(TokenType.Undefined, token.GetText());
+                        }
+                        break;
+                    default:
+                        writeDelegate(TokenType.Undefined, token.GetText());
+                        break;
+                }
+            } // /HandleSpecialCaseIdentifiers()
+
+
+            public override void VisitTrivia(SyntaxTrivia trivia)
+            {
+                // Plain and documentation comments share one style. Both region start and end
+                // directives use the Region style. Every other trivia kind, such as whitespace and
+                // line ends, is written as plain text.
+                switch (trivia.Kind)
+                {
+                    case SyntaxKind.CommentTrivia:
+                        writeDelegate(TokenType.Comment, trivia.GetText());
+                        break;
+                    case SyntaxKind.DocumentationCommentTrivia:
+                        writeDelegate(TokenType.Comment, trivia.GetText());
+                        break;
+                    case SyntaxKind.DisabledTextTrivia:
+                        writeDelegate(TokenType.DisabledText, trivia.GetText());
+                        break;
+                    case SyntaxKind.RegionDirectiveTrivia:
+                    case SyntaxKind.EndRegionDirectiveTrivia:
+                        writeDelegate(TokenType.Region, trivia.GetText());
+                        break;
+                    default:
+                        writeDelegate(TokenType.Undefined, trivia.GetText());
+                        break;
+                }
+                // The base call runs after the trivia text has been written.
+                base.VisitTrivia(trivia);
+            }
+        }
+
+        /// <summary>
+        /// Member names become CSS class suffixes. Undefined is written without a span.
+        /// </summary>
+        private enum TokenType
+        {
+            Undefined = 0,
+            Keyword,
+            Identifier,
+            StringLiteral,
+            CharacterLiteral,
+            DisabledText,
+            Comment,
+            Region,
+        }
+    }
+}
