@@ -1,4 +1,5 @@
 using System.Web.Mvc;
+using belnetro.Util.RssFeed;
 
 namespace belnetro.Util.RssFeedator
 {

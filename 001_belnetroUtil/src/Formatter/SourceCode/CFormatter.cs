@@ -5,8 +5,8 @@ using System.Web;
 
 namespace belnetro.Util.Formatter.SourceCode
 {
-    using Roslyn.Compilers.CSharp;
-    using Roslyn.Compilers;
+    using Microsoft.CodeAnalysis.CSharp;
+    using Microsoft.CodeAnalysis;
 
     /// <summary>
     /// Parses the input with the C# parser, so C code is only highlighted as far as it reads as C#
@@ -30,8 +30,8 @@ namespace belnetro.Util.Formatter.SourceCode
         {
 
 
-            var tree = SyntaxTree.ParseCompilationUnit(input);
-            var model = Compilation.Create("CToHtmlSyntaxHighlighterCompilation", syntaxTrees: new[] { tree }, references: new[] { new AssemblyFileReference(typeof(object).Assembly.Location) }).GetSemanticModel(tree);
+            var tree = CSharpSyntaxTree.ParseText(input);
+            var model = CSharpCompilation.Create("CToHtmlSyntaxHighlighterCompilation", syntaxTrees: new[] { tree }, references: new[] { MetadataReference.CreateFromFile(typeof(object).Assembly.Location) }).GetSemanticModel(tree);
 
 
             var walker = new SyntaxWalkerEx();
@@ -92,7 +92,7 @@ namespace belnetro.Util.Formatter.SourceCode
         }
 
         class SyntaxWalkerEx
-            : Roslyn.Compilers.CSharp.SyntaxWalker
+            : Microsoft.CodeAnalysis.CSharp.CSharpSyntaxWalker
         {
 
             SemanticModel semanticModel;
@@ -112,9 +112,9 @@ namespace belnetro.Util.Formatter.SourceCode
                 bool bProcessed = false;
 
                 // Unlike the C# formatter, "var" gets no special case here.
-                if (SyntaxFacts.IsKeyword(token))
+                if (SyntaxFacts.IsKeywordKind(token.Kind()))
                 {
-                    writeDelegate.Invoke(TokenType.Keyword, token.GetText());
+                    writeDelegate.Invoke(TokenType.Keyword, token.ToString());
                     bProcessed = true;
                 }
 
@@ -122,38 +122,38 @@ namespace belnetro.Util.Formatter.SourceCode
                 else
                 {
 
-                    sb.Append(token.Kind + " : " + token.ValueText + " : " + token.GetFullText() + Environment.NewLine);
+                    sb.Append(token.Kind() + " : " + token.ValueText + " : " + token.ToFullString() + Environment.NewLine);
 
 
-                    switch (token.Kind)
+                    switch (token.Kind())
                     {
                         case SyntaxKind.StringLiteralToken:
-                            writeDelegate.Invoke(TokenType.StringLiteral, token.GetText());
+                            writeDelegate.Invoke(TokenType.StringLiteral, token.ToString());
                             bProcessed = true;
 
                             break;
                         case SyntaxKind.NumericLiteralToken:
                             // Numbers are written with the StringLiteral class, so
                             // NumericalLiteral never reaches the output.
-                            writeDelegate.Invoke(TokenType.StringLiteral, token.GetText());
+                            writeDelegate.Invoke(TokenType.StringLiteral, token.ToString());
                             bProcessed = true;
                             break;
                         case SyntaxKind.CharacterLiteralToken:
-                            writeDelegate.Invoke(TokenType.CharacterLiteral, token.GetText());
+                            writeDelegate.Invoke(TokenType.CharacterLiteral, token.ToString());
                             bProcessed = true;
                             break;
                         
                         // "*" is coloured as a keyword, which marks pointer and dereference
                         // syntax.
                         case SyntaxKind.AsteriskToken:
-                            writeDelegate.Invoke(TokenType.Keyword, token.GetText());
+                            writeDelegate.Invoke(TokenType.Keyword, token.ToString());
                             bProcessed = true;
                             break;
 
                         case SyntaxKind.IdentifierToken:
                             // Every identifier is coloured without semantic lookup, so the model
                             // built in FormatNow is never consulted.
-                            writeDelegate.Invoke(TokenType.Identifier, token.GetText());
+                            writeDelegate.Invoke(TokenType.Identifier, token.ToString());
                             bProcessed = true;
                             break;
 
@@ -161,10 +161,10 @@ namespace belnetro.Util.Formatter.SourceCode
                             // The default branch sets bProcessed as well, so
                             // HandleSpecialCaseIdentifiers below is never reached from this
                             // method.
-                            if (token.Kind.ToString().ToLower().EndsWith("token"))
-                                writeDelegate.Invoke(TokenType.SyntaxToken, token.GetText());
+                            if (token.Kind().ToString().ToLower().EndsWith("token"))
+                                writeDelegate.Invoke(TokenType.SyntaxToken, token.ToString());
                             else
-                                writeDelegate.Invoke(TokenType.Undefined, token.GetText());
+                                writeDelegate.Invoke(TokenType.Undefined, token.ToString());
                             bProcessed = true;
                             break;
 
@@ -181,48 +181,48 @@ namespace belnetro.Util.Formatter.SourceCode
             }
             private void HandleSpecialCaseIdentifiers(SyntaxToken token)
             {
-                switch (token.Kind)
+                switch (token.Kind())
                 {
                     case SyntaxKind.IdentifierToken:
 
                         if (
 
-                    (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.Parameter)
-                    || (token.Parent.Kind == SyntaxKind.EnumDeclaration)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.Attribute)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.CatchDeclaration)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.ObjectCreationExpression)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.ForEachStatement
-                   && token.GetNextToken().Kind != SyntaxKind.CloseParenToken)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Parent.Kind == SyntaxKind.CaseSwitchLabel
-                    && token.GetPreviousToken().Kind != SyntaxKind.DotToken)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.MethodDeclaration)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.CastExpression)
-                    || (token.Parent.Kind == SyntaxKind.GenericName && token.Parent.Parent.Kind == SyntaxKind.VariableDeclaration)
-                    || (token.Parent.Kind == SyntaxKind.GenericName && token.Parent.Parent.Kind == SyntaxKind.ObjectCreationExpression)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.BaseList)
-                  || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Parent.Parent.Kind == SyntaxKind.TypeOfExpression)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.VariableDeclaration)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.TypeArgumentList)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.MemberAccessExpression
-                  && token.Parent.Parent.Parent.Kind == SyntaxKind.Argument
-                  && !(token.GetPreviousToken().Kind == SyntaxKind.DotToken || char.IsLower(token.GetText()[0])))
+                    (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.Parameter)
+                    || (token.Parent.Kind() == SyntaxKind.EnumDeclaration)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.Attribute)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.CatchDeclaration)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ObjectCreationExpression)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ForEachStatement
+                   && token.GetNextToken().Kind() != SyntaxKind.CloseParenToken)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Parent.Kind() == SyntaxKind.CaseSwitchLabel
+                    && token.GetPreviousToken().Kind() != SyntaxKind.DotToken)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.MethodDeclaration)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.CastExpression)
+                    || (token.Parent.Kind() == SyntaxKind.GenericName && token.Parent.Parent.Kind() == SyntaxKind.VariableDeclaration)
+                    || (token.Parent.Kind() == SyntaxKind.GenericName && token.Parent.Parent.Kind() == SyntaxKind.ObjectCreationExpression)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.BaseList)
+                  || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Parent.Parent.Kind() == SyntaxKind.TypeOfExpression)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.VariableDeclaration)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.TypeArgumentList)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.SimpleMemberAccessExpression
+                  && token.Parent.Parent.Parent.Kind() == SyntaxKind.Argument
+                  && !(token.GetPreviousToken().Kind() == SyntaxKind.DotToken || char.IsLower(token.ToString()[0])))
 
-                      || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.MemberAccessExpression
-                  && !(token.GetPreviousToken().Kind == SyntaxKind.DotToken || char.IsLower(token.GetText()[0])))
+                      || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.SimpleMemberAccessExpression
+                  && !(token.GetPreviousToken().Kind() == SyntaxKind.DotToken || char.IsLower(token.ToString()[0])))
                     )
                         {
 
-                            writeDelegate.Invoke(TokenType.Identifier, token.GetText());
+                            writeDelegate.Invoke(TokenType.Identifier, token.ToString());
                             return;
                         }
                         else
                         {
-                            writeDelegate.Invoke(TokenType.Undefined, token.GetText());
+                            writeDelegate.Invoke(TokenType.Undefined, token.ToString());
                         }
                         break;
                     default:
-                        writeDelegate.Invoke(TokenType.Undefined, token.GetText());
+                        writeDelegate.Invoke(TokenType.Undefined, token.ToString());
                         break;
                 }
             }
@@ -232,30 +232,30 @@ namespace belnetro.Util.Formatter.SourceCode
             public override void VisitTrivia(SyntaxTrivia trivia)
             {
 
-                switch (trivia.Kind)
+                switch (trivia.Kind())
                 {
 
                     case SyntaxKind.SingleLineCommentTrivia:
                     case SyntaxKind.MultiLineCommentTrivia:
-                        writeDelegate.Invoke(TokenType.Comment, trivia.GetText());
+                        writeDelegate.Invoke(TokenType.Comment, trivia.ToString());
                         break;
                     case SyntaxKind.DisabledTextTrivia:
-                        writeDelegate.Invoke(TokenType.DisabledText, trivia.GetText());
+                        writeDelegate.Invoke(TokenType.DisabledText, trivia.ToString());
                         break;
                     case SyntaxKind.DocumentationCommentExteriorTrivia:
-                        writeDelegate.Invoke(TokenType.Comment, trivia.GetText());
+                        writeDelegate.Invoke(TokenType.Comment, trivia.ToString());
                         break;
                     case SyntaxKind.RegionDirectiveTrivia:
                     case SyntaxKind.EndRegionDirectiveTrivia:
-                        writeDelegate.Invoke(TokenType.Region, trivia.GetText());
+                        writeDelegate.Invoke(TokenType.Region, trivia.ToString());
                         break;
                     default:
-                        writeDelegate.Invoke(TokenType.Undefined, trivia.GetText());
+                        writeDelegate.Invoke(TokenType.Undefined, trivia.ToString());
                         break;
                 }
                 base.VisitTrivia(trivia);
             }
-            public SyntaxWalkerEx() : base(false) { }
+            public SyntaxWalkerEx() : base(SyntaxWalkerDepth.Trivia) { }
         }
     }
 }

@@ -7,8 +7,9 @@ using System.Web;
 
 namespace belnetro.Util.Formatter.SourceCode
 {
-    using Roslyn.Compilers.CSharp;
-    using Roslyn.Compilers;
+    using Microsoft.CodeAnalysis.CSharp;
+    using Microsoft.CodeAnalysis.CSharp.Syntax;
+    using Microsoft.CodeAnalysis;
 
     /// <summary>
     /// Highlights C# by parsing the input with Roslyn and emitting one span per classified token.
@@ -29,11 +30,11 @@ namespace belnetro.Util.Formatter.SourceCode
         private StringBuilder FormatNow(string input, bool quotedIdenfifiers, bool htmlBased)
         {
 
-            var tree = SyntaxTree.ParseCompilationUnit(input);
+            var tree = CSharpSyntaxTree.ParseText(input);
             // Only the core library assembly is referenced, so symbols from other assemblies do
             // not resolve and their names fall through to the syntactic rules in
             // HandleSpecialCaseIdentifiers.
-            var model = Compilation.Create("CSharpToHtmlSyntaxHighlighterCompilation", syntaxTrees: new[] { tree }, references: new[] { new AssemblyFileReference(typeof(object).Assembly.Location) }).GetSemanticModel(tree);
+            var model = CSharpCompilation.Create("CSharpToHtmlSyntaxHighlighterCompilation", syntaxTrees: new[] { tree }, references: new[] { MetadataReference.CreateFromFile(typeof(object).Assembly.Location) }).GetSemanticModel(tree);
 
 
             var walker = new SyntaxWalkerEx();
@@ -98,7 +99,7 @@ namespace belnetro.Util.Formatter.SourceCode
         }
 
         class SyntaxWalkerEx
-            : Roslyn.Compilers.CSharp.SyntaxWalker
+            : Microsoft.CodeAnalysis.CSharp.CSharpSyntaxWalker
         {
 
             SemanticModel semanticModel;
@@ -124,9 +125,9 @@ namespace belnetro.Util.Formatter.SourceCode
 
                 // "var" is a contextual word, so IsKeyword alone would miss it and it is checked
                 // by text.
-                if (SyntaxFacts.IsKeyword(token) || token.ValueText == "var")
+                if (SyntaxFacts.IsKeywordKind(token.Kind()) || token.ValueText == "var")
                 {
-                    writeDelegate.Invoke(TokenType.Keyword, token.GetText());
+                    writeDelegate.Invoke(TokenType.Keyword, token.ToString());
                     bProcessed = true;
                 }
 
@@ -136,18 +137,18 @@ namespace belnetro.Util.Formatter.SourceCode
 
                     // Collects a trace of each token kind and text; nothing in this class reads
                     // it.
-                    sb.Append(token.Kind + " : " + token.ValueText + " : " + token.GetFullText() + Environment.NewLine);
+                    sb.Append(token.Kind() + " : " + token.ValueText + " : " + token.ToFullString() + Environment.NewLine);
 
 
-                    switch (token.Kind)
+                    switch (token.Kind())
                     {
                         case SyntaxKind.StringLiteralToken:
-                            writeDelegate.Invoke(TokenType.StringLiteral, token.GetText());
+                            writeDelegate.Invoke(TokenType.StringLiteral, token.ToString());
                             bProcessed = true;
 
                             break;
                         case SyntaxKind.CharacterLiteralToken:
-                            writeDelegate.Invoke(TokenType.CharacterLiteral, token.GetText());
+                            writeDelegate.Invoke(TokenType.CharacterLiteral, token.ToString());
 
                             bProcessed = true;
                             break;
@@ -169,13 +170,13 @@ namespace belnetro.Util.Formatter.SourceCode
                                     switch (symbInfo.Symbol.Kind)
                                     {
                                         case SymbolKind.NamedType:
-                                            writeDelegate.Invoke(TokenType.Identifier, token.GetText()); bProcessed = true; break;
+                                            writeDelegate.Invoke(TokenType.Identifier, token.ToString()); bProcessed = true; break;
                                         case SymbolKind.Field:
                                         case SymbolKind.Local:
                                         case SymbolKind.Namespace:
                                         case SymbolKind.Parameter:
                                         case SymbolKind.Property:
-                                            writeDelegate.Invoke(TokenType.Undefined, token.GetText()); bProcessed = true; break;
+                                            writeDelegate.Invoke(TokenType.Undefined, token.ToString()); bProcessed = true; break;
                                     }
 
                             }
@@ -187,7 +188,7 @@ namespace belnetro.Util.Formatter.SourceCode
                                     switch (symbInfo.Kind)
                                     {
                                         case SymbolKind.NamedType: writeDelegate.Invoke(TokenType.Identifier,
-                                            token.GetText());
+                                            token.ToString());
                                             bProcessed = true; break;
 
                                     }
@@ -216,7 +217,7 @@ namespace belnetro.Util.Formatter.SourceCode
             /// </summary>
             private void HandleSpecialCaseIdentifiers(SyntaxToken token)
             {
-                switch (token.Kind)
+                switch (token.Kind())
                 {
                     case SyntaxKind.IdentifierToken:
 
@@ -224,42 +225,42 @@ namespace belnetro.Util.Formatter.SourceCode
                         // identifier in these positions.
                         if (
 
-                    (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.Parameter)
-                    || (token.Parent.Kind == SyntaxKind.EnumDeclaration)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.Attribute)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.CatchDeclaration)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.ObjectCreationExpression)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.ForEachStatement
-                   && token.GetNextToken().Kind != SyntaxKind.CloseParenToken)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Parent.Kind == SyntaxKind.CaseSwitchLabel
-                    && token.GetPreviousToken().Kind != SyntaxKind.DotToken)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.MethodDeclaration)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.CastExpression)
-                    || (token.Parent.Kind == SyntaxKind.GenericName && token.Parent.Parent.Kind == SyntaxKind.VariableDeclaration)
-                    || (token.Parent.Kind == SyntaxKind.GenericName && token.Parent.Parent.Kind == SyntaxKind.ObjectCreationExpression)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.BaseList)
-                  || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Parent.Parent.Kind == SyntaxKind.TypeOfExpression)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.VariableDeclaration)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.TypeArgumentList)
-                    || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.MemberAccessExpression
-                  && token.Parent.Parent.Parent.Kind == SyntaxKind.Argument
-                  && !(token.GetPreviousToken().Kind == SyntaxKind.DotToken || char.IsLower(token.GetText()[0])))
+                    (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.Parameter)
+                    || (token.Parent.Kind() == SyntaxKind.EnumDeclaration)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.Attribute)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.CatchDeclaration)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ObjectCreationExpression)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ForEachStatement
+                   && token.GetNextToken().Kind() != SyntaxKind.CloseParenToken)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Parent.Kind() == SyntaxKind.CaseSwitchLabel
+                    && token.GetPreviousToken().Kind() != SyntaxKind.DotToken)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.MethodDeclaration)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.CastExpression)
+                    || (token.Parent.Kind() == SyntaxKind.GenericName && token.Parent.Parent.Kind() == SyntaxKind.VariableDeclaration)
+                    || (token.Parent.Kind() == SyntaxKind.GenericName && token.Parent.Parent.Kind() == SyntaxKind.ObjectCreationExpression)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.BaseList)
+                  || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Parent.Parent.Kind() == SyntaxKind.TypeOfExpression)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.VariableDeclaration)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.TypeArgumentList)
+                    || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.SimpleMemberAccessExpression
+                  && token.Parent.Parent.Parent.Kind() == SyntaxKind.Argument
+                  && !(token.GetPreviousToken().Kind() == SyntaxKind.DotToken || char.IsLower(token.ToString()[0])))
 
-                      || (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.MemberAccessExpression
-                  && !(token.GetPreviousToken().Kind == SyntaxKind.DotToken || char.IsLower(token.GetText()[0])))
+                      || (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.SimpleMemberAccessExpression
+                  && !(token.GetPreviousToken().Kind() == SyntaxKind.DotToken || char.IsLower(token.ToString()[0])))
                     )
                         {
 
-                            writeDelegate.Invoke(TokenType.Identifier, token.GetText());
+                            writeDelegate.Invoke(TokenType.Identifier, token.ToString());
                             return;
                         }
                         else
                         {
-                            writeDelegate.Invoke(TokenType.Undefined, token.GetText());
+                            writeDelegate.Invoke(TokenType.Undefined, token.ToString());
                         }
                         break;
                     default:
-                        writeDelegate.Invoke(TokenType.Undefined, token.GetText());
+                        writeDelegate.Invoke(TokenType.Undefined, token.ToString());
                         break;
                 }
             }
@@ -270,25 +271,25 @@ namespace belnetro.Util.Formatter.SourceCode
             public override void VisitTrivia(SyntaxTrivia trivia)
             {
 
-                switch (trivia.Kind)
+                switch (trivia.Kind())
                 {
 
                     case SyntaxKind.SingleLineCommentTrivia:
                     case SyntaxKind.MultiLineCommentTrivia:
-                        writeDelegate.Invoke(TokenType.Comment, trivia.GetText());
+                        writeDelegate.Invoke(TokenType.Comment, trivia.ToString());
                         break;
                     case SyntaxKind.DisabledTextTrivia:
-                        writeDelegate.Invoke(TokenType.DisabledText, trivia.GetText());
+                        writeDelegate.Invoke(TokenType.DisabledText, trivia.ToString());
                         break;
                     case SyntaxKind.DocumentationCommentExteriorTrivia:
-                        writeDelegate.Invoke(TokenType.Comment, trivia.GetText());
+                        writeDelegate.Invoke(TokenType.Comment, trivia.ToString());
                         break;
                     case SyntaxKind.RegionDirectiveTrivia:
                     case SyntaxKind.EndRegionDirectiveTrivia:
-                        writeDelegate.Invoke(TokenType.Region, trivia.GetText());
+                        writeDelegate.Invoke(TokenType.Region, trivia.ToString());
                         break;
                     default:
-                        writeDelegate.Invoke(TokenType.Undefined, trivia.GetText());
+                        writeDelegate.Invoke(TokenType.Undefined, trivia.ToString());
                         break;
                 }
                 // Passes the trivia on to the base walker, which descends into structured trivia
@@ -298,7 +299,7 @@ namespace belnetro.Util.Formatter.SourceCode
             /// <summary>
             /// The false argument keeps the base walker from visiting structured trivia itself.
             /// </summary>
-            public SyntaxWalkerEx() : base(false) { }
+            public SyntaxWalkerEx() : base(SyntaxWalkerDepth.Trivia) { }
         }
     }
 }

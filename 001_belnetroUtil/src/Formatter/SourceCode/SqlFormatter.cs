@@ -9,8 +9,7 @@ using System.IO;
 using System.Net;
 using System.CodeDom;
 using System.CodeDom.Compiler;
-using Microsoft.Data.Schema.ScriptDom;
-using Microsoft.Data.Schema.ScriptDom.Sql;
+using Microsoft.SqlServer.TransactSql.ScriptDom;
 
 namespace belnetro.Util.Formatter.SourceCode
 {
@@ -744,17 +743,17 @@ namespace belnetro.Util.Formatter.SourceCode
         {
             // The flag decides whether the parser reads double-quoted text as an identifier or as
             // a string literal. That changes the token types and so the span classes produced.
-            Microsoft.Data.Schema.ScriptDom.Sql.TSql100Parser parser = new Microsoft.Data.Schema.ScriptDom.Sql.TSql100Parser(quotedIdenfifiers);
+            Microsoft.SqlServer.TransactSql.ScriptDom.TSql100Parser parser = new Microsoft.SqlServer.TransactSql.ScriptDom.TSql100Parser(quotedIdenfifiers);
             System.Text.StringBuilder sb = null;
 
             string sql;
 
             //SQL server 2008中的transact-SQL  可通过SqlParser的GenerateScript()得到T-SQL代码生成器
 
-            Microsoft.Data.Schema.ScriptDom.Sql.Sql100ScriptGenerator generator = new Sql100ScriptGenerator(new SqlScriptGeneratorOptions
+            Microsoft.SqlServer.TransactSql.ScriptDom.Sql100ScriptGenerator generator = new Sql100ScriptGenerator(new SqlScriptGeneratorOptions
             {
-                SqlVersion = Microsoft.Data.Schema.ScriptDom.Sql.SqlVersion.Sql100,
-                KeywordCasing = Microsoft.Data.Schema.ScriptDom.Sql.KeywordCasing.Lowercase,
+                SqlVersion = Microsoft.SqlServer.TransactSql.ScriptDom.SqlVersion.Sql100,
+                KeywordCasing = Microsoft.SqlServer.TransactSql.ScriptDom.KeywordCasing.Lowercase,
                 IndentationSize = 2,
                 AlignClauseBodies = true,
                 IndentViewBody = true,
@@ -770,15 +769,15 @@ namespace belnetro.Util.Formatter.SourceCode
             });
 
             //解析脚本     
-            IScriptFragment f;  //剖析后产生的解析树 
+            TSqlFragment f;  //剖析后产生的解析树 
             // Filled by Parse. An empty or null list means the script parsed cleanly.
-            IList<Microsoft.Data.Schema.ScriptDom.ParseError> errs;
+            IList<Microsoft.SqlServer.TransactSql.ScriptDom.ParseError> errs;
 
             //重点：使用new StringReader(input)可把字符串转换成TextReader
 
             f=parser.Parse(new System.IO.StringReader(input), out errs);
-            Microsoft.Data.Schema.ScriptDom.Sql.TSqlFragment f2 = null;
-            IList<Microsoft.Data.Schema.ScriptDom.Sql.TSqlParserToken> list;
+            Microsoft.SqlServer.TransactSql.ScriptDom.TSqlFragment f2 = null;
+            IList<Microsoft.SqlServer.TransactSql.ScriptDom.TSqlParserToken> list;
 
            // 语法正确进行格式化
             if ((errs == null || errs.Count <= 0))
@@ -795,7 +794,7 @@ namespace belnetro.Util.Formatter.SourceCode
                 {
                     // ScriptTokenStream is available on TSqlFragment, so the parse result is
                     // viewed as that type.
-                    f2 = f as Microsoft.Data.Schema.ScriptDom.Sql.TSqlFragment;//执行完ScriptGenerator后的结果传递给f2
+                    f2 = f as Microsoft.SqlServer.TransactSql.ScriptDom.TSqlFragment;//执行完ScriptGenerator后的结果传递给f2
                     list = generator.GenerateTokens(f2);
 
                     // A new builder is created per call, so a formatter instance can be reused
@@ -890,7 +889,7 @@ namespace belnetro.Util.Formatter.SourceCode
             string[] names
                 
                 =
-               Enum.GetNames(typeof(Microsoft.Data.Schema.ScriptDom.Sql.TSqlTokenType));
+               Enum.GetNames(typeof(Microsoft.SqlServer.TransactSql.ScriptDom.TSqlTokenType));
 
             return names;
         }

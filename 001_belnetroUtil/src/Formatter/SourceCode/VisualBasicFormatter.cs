@@ -1,4 +1,6 @@
-using Roslyn.Compilers.VisualBasic;
+using Microsoft.CodeAnalysis;
+using Microsoft.CodeAnalysis.VisualBasic;
+using Microsoft.CodeAnalysis.VisualBasic.Syntax;
 using System;
 using System.Linq;
 using System.Text;
@@ -20,17 +22,16 @@ namespace belnetro.Util.Formatter.SourceCode
 
         private StringBuilder FormatNow(string input, bool quotedIdenfifiers, bool htmlBased)
         {
-            SyntaxTree tree = SyntaxTree.ParseCompilationUnit(input);
+            SyntaxTree tree = VisualBasicSyntaxTree.ParseText(input);
 
             // The compilation references only the assembly that defines object. Names from that
             // assembly or from the input itself can resolve. Any other name gives no symbol or an
             // error type and falls through to HandleSpecialCaseIdentifiers.
-            Roslyn.Compilers.VisualBasic.SemanticModel semanticModel = Roslyn.Compilers.VisualBasic.Compilation.Create(
+            SemanticModel semanticModel = VisualBasicCompilation.Create(
                   "VisualBasicToHtmlSyntaxHighlighterCompilation",
-                  null,
                   new[] { tree },
-                  new Roslyn.Compilers.AssemblyFileReference[] {
-                      new Roslyn.Compilers.AssemblyFileReference(typeof(object).Assembly.Location)
+                  new MetadataReference[] {
+                      MetadataReference.CreateFromFile(typeof(object).Assembly.Location)
                   }).GetSemanticModel(tree);
             SyntaxWalkerEx syntaxWalkerEx = new SyntaxWalkerEx();
             var htmlBuilder = new StringBuilder();
@@ -74,12 +75,12 @@ namespace belnetro.Util.Formatter.SourceCode
         }
 
 
-        private class SyntaxWalkerEx : SyntaxWalker
+        private class SyntaxWalkerEx : VisualBasicSyntaxWalker
         {
-            Roslyn.Compilers.VisualBasic.SemanticModel semanticModel;
+            SemanticModel semanticModel;
             Action<TokenType, string> writeDelegate;
 
-            public SyntaxWalkerEx() : base(false)
+            public SyntaxWalkerEx() : base(SyntaxWalkerDepth.Trivia)
             {
             }
 
@@ -87,7 +88,7 @@ namespace belnetro.Util.Formatter.SourceCode
             /// The model and delegate are kept in fields for the whole walk. One instance therefore
             /// serves a single DoVisit call at a time.
             /// </summary>
-            internal void DoVisit(SyntaxNode token, Roslyn.Compilers.VisualBasic.SemanticModel semanticModel, Action<TokenType, string> writeDelegate)
+            internal void DoVisit(SyntaxNode token, SemanticModel semanticModel, Action<TokenType, string> writeDelegate)
             {
                 this.semanticModel = semanticModel;
                 this.writeDelegate = writeDelegate;
@@ -106,23 +107,23 @@ namespace belnetro.Util.Formatter.SourceCode
                 // Any token kind whose name contains "Keyword" is written as a keyword. This test
                 // runs before the kind switch, so keyword tokens never reach the identifier or
                 // literal handling.
-                if (token.Kind.ToString().Contains("Keyword"))
+                if (token.Kind().ToString().Contains("Keyword"))
                 {
-                    writeDelegate(TokenType.Keyword, token.GetText());
+                    writeDelegate(TokenType.Keyword, token.ToString());
                     handled = true;
                 }
                 else
                 {
-                    sb.Append(token.Kind.ToString() + " : " + token.ValueText + " : " + token.GetFullText() + Environment.NewLine);
-                    switch (token.Kind)
+                    sb.Append(token.Kind().ToString() + " : " + token.ValueText + " : " + token.ToFullString() + Environment.NewLine);
+                    switch (token.Kind())
                     {
                         case SyntaxKind.StringLiteralToken:
-                            writeDelegate(TokenType.StringLiteral, token.GetText());
+                            writeDelegate(TokenType.StringLiteral, token.ToString());
                             handled = true;
                             break;
 
                         case SyntaxKind.CharacterLiteralToken:
-                            writeDelegate(TokenType.CharacterLiteral, token.GetText());
+                            writeDelegate(TokenType.CharacterLiteral, token.ToString());
                             handled = true;
                             break;
 
@@ -135,21 +136,21 @@ namespace belnetro.Util.Formatter.SourceCode
                             {
                                 SimpleNameSyntax tokenParent = (SimpleNameSyntax)token.Parent;
                                 var symbolInfo = semanticModel.GetSymbolInfo(tokenParent);
-                                if (symbolInfo.Symbol != null && symbolInfo.Symbol.Kind != Roslyn.Compilers.VisualBasic.SymbolKind.ErrorType)
+                                if (symbolInfo.Symbol != null && symbolInfo.Symbol.Kind != SymbolKind.ErrorType)
                                 {
                                     switch (symbolInfo.Symbol.Kind)
                                     {
-                                        case Roslyn.Compilers.VisualBasic.SymbolKind.NamedType:
-                                            writeDelegate(TokenType.Identifier, token.GetText());
+                                        case SymbolKind.NamedType:
+                                            writeDelegate(TokenType.Identifier, token.ToString());
                                             handled = true;
                                             break;
 
-                                        case Roslyn.Compilers.VisualBasic.SymbolKind.Field:
-                                        case Roslyn.Compilers.VisualBasic.SymbolKind.Local:
-                                        case Roslyn.Compilers.VisualBasic.SymbolKind.Namespace:
-                                        case Roslyn.Compilers.VisualBasic.SymbolKind.Parameter:
-                                        case Roslyn.Compilers.VisualBasic.SymbolKind.Property:
-                                            writeDelegate(TokenType.Undefined, token.GetText());
+                                        case SymbolKind.Field:
+                                        case SymbolKind.Local:
+                                        case SymbolKind.Namespace:
+                                        case SymbolKind.Parameter:
+                                        case SymbolKind.Property:
+                                            writeDelegate(TokenType.Undefined, token.ToString());
                                             handled = true;
                                             break;
                                     }
@@ -159,12 +160,12 @@ namespace belnetro.Util.Formatter.SourceCode
                             {
                                 ClassStatementSyntax tokenParent = (ClassStatementSyntax)token.Parent;
                                 var symbol = semanticModel.GetDeclaredSymbol(tokenParent);
-                                if (symbol != null && symbol.Kind != Roslyn.Compilers.VisualBasic.SymbolKind.ErrorType)
+                                if (symbol != null && symbol.Kind != SymbolKind.ErrorType)
                                 {
                                     switch (symbol.Kind)
                                     {
-                                        case Roslyn.Compilers.VisualBasic.SymbolKind.NamedType:
-                                            writeDelegate(TokenType.Identifier, token.GetText());
+                                        case SymbolKind.NamedType:
+                                            writeDelegate(TokenType.Identifier, token.ToString());
                                             handled = true;
                                             break;
                                     }
@@ -183,36 +184,36 @@ namespace belnetro.Util.Formatter.SourceCode
 
             private void HandleSpecialCaseIdentifiers(SyntaxToken token)
             {
-                switch (token.Kind)
+                switch (token.Kind())
                 {
                     case SyntaxKind.IdentifierToken:
                         // Syntax-shape test for identifiers the semantic model could not classify.
                         // The argument-list cases read the first character of the token text, so
                         // that text must be non-empty.
                         bool isGenericType =
-                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.ImplementsClause) ||
-                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.AsNewClause) ||
-                            token.Parent.Kind == SyntaxKind.IdentifierName ||
-                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.GetTypeExpression) ||
-                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.ObjectCreationExpression && token.GetNextToken(false, false, false).Kind != SyntaxKind.OpenParenToken) ||
-                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.GetPreviousToken(false, false, false).Kind == SyntaxKind.DotToken) ||
-                            (token.Parent.Kind == SyntaxKind.IdentifierName || token.Parent.Kind == SyntaxKind.IdentifierName || token.Parent.Kind == SyntaxKind.GenericName) ||
-                            (token.Parent.Kind == SyntaxKind.GenericName && token.Parent.Parent.Kind == SyntaxKind.GetTypeExpression) ||
-                            (token.Parent.Kind == SyntaxKind.IdentifierName || token.Parent.Kind == SyntaxKind.IdentifierName || token.Parent.Kind == SyntaxKind.IdentifierName) ||
-                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.TypeArgumentList) ||
-                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.ArgumentList && token.Parent.Parent.Parent.Kind == SyntaxKind.ImplementsClause && !(token.GetPreviousToken(false, false, false).Kind == SyntaxKind.DotToken || Char.IsLower(token.GetText()[0]))) ||
-                            (token.Parent.Kind == SyntaxKind.IdentifierName && token.Parent.Parent.Kind == SyntaxKind.ArgumentList && !(token.GetPreviousToken(false, false, false).Kind == SyntaxKind.DotToken || Char.IsLower(token.GetText()[0])));
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ImplementsClause) ||
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.AsNewClause) ||
+                            token.Parent.Kind() == SyntaxKind.IdentifierName ||
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.GetTypeExpression) ||
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ObjectCreationExpression && token.GetNextToken(false, false, false).Kind() != SyntaxKind.OpenParenToken) ||
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.GetPreviousToken(false, false, false).Kind() == SyntaxKind.DotToken) ||
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName || token.Parent.Kind() == SyntaxKind.IdentifierName || token.Parent.Kind() == SyntaxKind.GenericName) ||
+                            (token.Parent.Kind() == SyntaxKind.GenericName && token.Parent.Parent.Kind() == SyntaxKind.GetTypeExpression) ||
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName || token.Parent.Kind() == SyntaxKind.IdentifierName || token.Parent.Kind() == SyntaxKind.IdentifierName) ||
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.TypeArgumentList) ||
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ArgumentList && token.Parent.Parent.Parent.Kind() == SyntaxKind.ImplementsClause && !(token.GetPreviousToken(false, false, false).Kind() == SyntaxKind.DotToken || Char.IsLower(token.ToString()[0]))) ||
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ArgumentList && !(token.GetPreviousToken(false, false, false).Kind() == SyntaxKind.DotToken || Char.IsLower(token.ToString()[0])));
                         // A match is styled as an identifier and anything else is written as plain
                         // text. Either way the token text is still emitted.
                         if (isGenericType)
-                            writeDelegate(TokenType.Identifier, token.GetText());
+                            writeDelegate(TokenType.Identifier, token.ToString());
                         else
                         {
-                            writeDelegate(TokenType.Undefined, token.GetText());
+                            writeDelegate(TokenType.Undefined, token.ToString());
                         }
                         break;
                     default:
-                        writeDelegate(TokenType.Undefined, token.GetText());
+                        writeDelegate(TokenType.Undefined, token.ToString());
                         break;
                 }
             } // /HandleSpecialCaseIdentifiers()
@@ -223,23 +224,23 @@ namespace belnetro.Util.Formatter.SourceCode
                 // Plain and documentation comments share one style. Both region start and end
                 // directives use the Region style. Every other trivia kind, such as whitespace and
                 // line ends, is written as plain text.
-                switch (trivia.Kind)
+                switch (trivia.Kind())
                 {
                     case SyntaxKind.CommentTrivia:
-                        writeDelegate(TokenType.Comment, trivia.GetText());
+                        writeDelegate(TokenType.Comment, trivia.ToString());
                         break;
                     case SyntaxKind.DocumentationCommentTrivia:
-                        writeDelegate(TokenType.Comment, trivia.GetText());
+                        writeDelegate(TokenType.Comment, trivia.ToString());
                         break;
                     case SyntaxKind.DisabledTextTrivia:
-                        writeDelegate(TokenType.DisabledText, trivia.GetText());
+                        writeDelegate(TokenType.DisabledText, trivia.ToString());
                         break;
                     case SyntaxKind.RegionDirectiveTrivia:
                     case SyntaxKind.EndRegionDirectiveTrivia:
-                        writeDelegate(TokenType.Region, trivia.GetText());
+                        writeDelegate(TokenType.Region, trivia.ToString());
                         break;
                     default:
-                        writeDelegate(TokenType.Undefined, trivia.GetText());
+                        writeDelegate(TokenType.Undefined, trivia.ToString());
                         break;
                 }
                 // The base call runs after the trivia text has been written.

@@ -1,0 +1,75 @@
+using System;
+using belnetro.Util;
+using Xunit;
+
+namespace belnetro.Tests
+{
+    public class FormatterTests
+    {
+        [Fact]
+        public void CSourceBecomesHtml()
+        {
+            string html = "int main()\r\n{\r\n    char *s = \"hi\";\r\n}\r\n".ToString(SourceCodeLanguage.CFormatter, false, true);
+            Assert.StartsWith("<div class=\"divCCode\" ><code>", html);
+            Assert.Contains("<span class=\"CKeyword\">int</span>", html);
+            Assert.Contains("<span class=\"CIdentifier\">main</span>", html);
+            Assert.Contains("<span class=\"CKeyword\">*</span>", html);
+            Assert.Contains("<span class=\"CStringLiteral\">&quot;hi&quot;</span>", html);
+        }
+
+        [Fact]
+        public void CSharpSourceBecomesHtml()
+        {
+            string html = "class Greeter\r\n{\r\n    string Text = \"hi\";\r\n}\r\n".ToString(SourceCodeLanguage.CSharpFormatter, false, true);
+            Assert.StartsWith("<div class=\"divCsCode\" ><code>", html);
+            Assert.Contains("<span class=\"CsKeyword\">class</span>", html);
+            Assert.Contains("<span class=\"CsIdentifier\">Greeter</span>", html);
+            Assert.Contains("<span class=\"CsStringLiteral\">&quot;hi&quot;</span>", html);
+        }
+
+        [Fact]
+        public void CssBecomesHtml()
+        {
+            string html = "h1, h2 { color: red; margin : 0 }\r\n".ToString(SourceCodeLanguage.CssFormatter, false, true);
+            Assert.StartsWith("<div class=\"divCssCode\" ><code>", html);
+            Assert.Contains("<span class =\"CodeCssName\" >h1, h2</span>", html);
+            Assert.Contains("<span class =\"CodeCssAttributeName\" >&nbsp;&nbsp;color</span>: <span class =\"CodeCssAttributeValue\" >red</span>;", html);
+            Assert.Contains("<span class =\"CodeCssAttributeName\" >&nbsp;&nbsp;margin</span>: <span class =\"CodeCssAttributeValue\" >0</span>;", html);
+        }
+
+        [Fact]
+        public void SqlIsReformattedAndHighlighted()
+        {
+            string html = "SELECT count(*) FROM Orders\r\n".ToString(SourceCodeLanguage.SqlFormatter, false, true);
+            Assert.StartsWith("<div class=\"divSqlCode\" ><code>", html);
+            Assert.Contains("<span class=\"CodeSqlSelect\" >select</span>", html);
+            Assert.Contains("<span class=\"CodeSqlIdentifierPink\" >count</span>", html);
+            Assert.Contains(">Orders</span>", html);
+        }
+
+        [Fact]
+        public void VisualBasicSourceBecomesHtml()
+        {
+            string html = "Class Greeter\r\n    Dim Text As String = \"hi\"\r\nEnd Class\r\n".ToString(SourceCodeLanguage.VisualBasicFormatter, false, true);
+            Assert.StartsWith("<div class=\"divVBCode\" ><code>", html);
+            Assert.Contains("<span class=\"VBKeyword\">Class</span>", html);
+            Assert.Contains("<span class=\"VBIdentifier\">Greeter</span>", html);
+            Assert.Contains("<span class=\"VBStringLiteral\">&quot;hi&quot;</span>", html);
+        }
+
+        [Fact]
+        public void UnknownFormatterNameThrows()
+        {
+            Exception e = Assert.Throws<Exception>(() => "x".ToString("PascalFormatter", false, true));
+            Assert.StartsWith("Unable to initialize the formatting engine.", e.Message);
+        }
+
+        [Fact]
+        public void SqlSyntaxErrorComesBackAsText()
+        {
+            string html = "SELECT * FROM WHERE\r\n".ToString(SourceCodeLanguage.SqlFormatter, false, true);
+            Assert.StartsWith("<div class=\"divSqlCode\" ><code>error:", html);
+            Assert.Contains("offset 14", html);
+        }
+    }
+}
