@@ -58,6 +58,15 @@ namespace belnetro.Tests
         }
 
         [Fact]
+        public void NumbersLineBreaksAndSqlClausesComeOutAsMarkup()
+        {
+            Assert.Contains("<span class=\"CNumericalLiteral\">5</span>", "int x = 5;\r\n".ToString(SourceCodeLanguage.CFormatter, false, true));
+            Assert.Contains("<span class=\"CsComment\">/* one<br />two */</span>", "/* one\r\ntwo */\r\nclass A { }\r\n".ToString(SourceCodeLanguage.CSharpFormatter, false, true));
+            string sql = "SELECT a FROM t WHERE a = 1\r\n".ToString(SourceCodeLanguage.SqlFormatter, false, true);
+            Assert.Contains("<span class=\"CodeSqlIdentifier\" >t</span><br/><span class=\"CodeSqlWhere\" >where</span>", sql);
+        }
+
+        [Fact]
         public void UnknownFormatterNameThrows()
         {
             Exception e = Assert.Throws<Exception>(() => "x".ToString("PascalFormatter", false, true));

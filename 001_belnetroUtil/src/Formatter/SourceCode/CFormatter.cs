@@ -44,9 +44,9 @@ namespace belnetro.Util.Formatter.SourceCode
             {
 
                 string rawText = text;
-                // As in the C# formatter, span text gets its replacements before encoding, so line
-                // breaks and tabs inside spans show as escaped markup.
-                text = text.Replace("\r\n", "<br />").Replace("\t", "&nbsp;&nbsp;");
+                // As in the C# formatter, span text is encoded before its replacements, so line
+                // breaks and tabs inside spans show as real markup.
+                text = HttpUtility.HtmlEncode(text).Replace("\r\n", "<br />").Replace("\t", "&nbsp;&nbsp;");
                 switch (tk)
                 {
                     case TokenType.Undefined: htmlBuilder.Append(HttpUtility.HtmlEncode(rawText).Replace("\r\n", "<br />").Replace("\t", "&nbsp;&nbsp;")); break;
@@ -61,7 +61,7 @@ namespace belnetro.Util.Formatter.SourceCode
                     case TokenType.SyntaxToken:
                         // The CSS class is "C" plus the enum name, e.g. "CKeyword" or
                         // "CSyntaxToken".
-                        htmlBuilder.Append("<span class=\"C" + tk + "\">" + HttpUtility.HtmlEncode(text) + "</span>"); break;
+                        htmlBuilder.Append("<span class=\"C" + tk + "\">" + text + "</span>"); break;
                     
                         
 
@@ -133,9 +133,7 @@ namespace belnetro.Util.Formatter.SourceCode
 
                             break;
                         case SyntaxKind.NumericLiteralToken:
-                            // Numbers are written with the StringLiteral class, so
-                            // NumericalLiteral never reaches the output.
-                            writeDelegate.Invoke(TokenType.StringLiteral, token.ToString());
+                            writeDelegate.Invoke(TokenType.NumericalLiteral, token.ToString());
                             bProcessed = true;
                             break;
                         case SyntaxKind.CharacterLiteralToken:

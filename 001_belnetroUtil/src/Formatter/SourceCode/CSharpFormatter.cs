@@ -47,10 +47,9 @@ namespace belnetro.Util.Formatter.SourceCode
             {
 
                 string rawText = text;
-                // The line break and tab replacement runs before encoding in the span branch. The
-                // inserted "<br />" and "&nbsp;" are therefore encoded again and appear as text
-                // inside spans.
-                text = text.Replace("\r\n", "<br />").Replace("\t", "&nbsp;&nbsp;");
+                // Span text is encoded first and then gets its line breaks and tabs replaced, so
+                // the inserted "<br />" and "&nbsp;" are real markup inside spans.
+                text = HttpUtility.HtmlEncode(text).Replace("\r\n", "<br />").Replace("\t", "&nbsp;&nbsp;");
                 switch (tk)
                 {
                     case TokenType.Undefined:
@@ -66,7 +65,7 @@ namespace belnetro.Util.Formatter.SourceCode
                     case TokenType.Region:
                         // The CSS class is "Cs" plus the enum name, e.g. "CsKeyword" or
                         // "CsStringLiteral"; renaming an enum member changes the class it emits.
-                        htmlBuilder.Append("<span class=\"Cs" + tk + "\">" + HttpUtility.HtmlEncode(text) + "</span>"); break;
+                        htmlBuilder.Append("<span class=\"Cs" + tk + "\">" + text + "</span>"); break;
 
 
                 }

@@ -831,11 +831,11 @@ namespace belnetro.Util.Formatter.SourceCode
                         }
                         else if (token.TokenType == TSqlTokenType.WhiteSpace)
                         {
-                            // Whitespace is written without a span. A CRLF pair becomes a line
-                            // break and each space becomes a non-breaking space, so indentation
-                            // survives HTML whitespace collapsing. A lone LF or a tab is left as
-                            // it is.
-                            sb.Append(token.Text.Replace("\r\n", "<br/>").Replace(" ", "&nbsp;"));
+                            // Whitespace is written without a span. The newline the generator
+                            // wrote (Environment.NewLine) becomes a line break and each space
+                            // becomes a non-breaking space, so indentation survives HTML
+                            // whitespace collapsing. A tab is left as it is.
+                            sb.Append(token.Text.Replace(Environment.NewLine, "<br/>").Replace(" ", "&nbsp;"));
                         }
                         else
                         {

@@ -37,7 +37,7 @@ namespace belnetro.Util.Formatter.SourceCode
             var htmlBuilder = new StringBuilder();
             syntaxWalkerEx.DoVisit(tree.GetRoot(), semanticModel, (tk, text) =>
                 {
-                    // Plain text is HTML-encoded first and only then given markup. A CRLF becomes
+                    // All text is HTML-encoded first and only then given markup. A CRLF becomes
                     // a line break and a tab becomes two non-breaking spaces. For example, "a\tb"
                     // becomes "a&nbsp;&nbsp;b".
                     string encodedText = System.Web.HttpUtility.HtmlEncode(text).Replace("\r\n", "<br />").Replace("\t", "&nbsp;&nbsp;");
@@ -57,7 +57,7 @@ namespace belnetro.Util.Formatter.SourceCode
                             // The CSS class is "VB" plus the enum member name, for example
                             // "VBStringLiteral". Renaming a TokenType member changes the class the
                             // stylesheet must match.
-                            htmlBuilder.Append("<span" + " class=\"VB" + tk.ToString() + "\">" + System.Web.HttpUtility.HtmlEncode(text) + "</span>");
+                            htmlBuilder.Append("<span" + " class=\"VB" + tk.ToString() + "\">" + encodedText + "</span>");
                             break;
                     }
                 });
