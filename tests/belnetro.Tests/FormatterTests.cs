@@ -58,6 +58,15 @@ namespace belnetro.Tests
         }
 
         [Fact]
+        public void HtmlBecomesHighlightedHtml()
+        {
+            string html = "<html><body><div id=\"main\"><p>Fish &amp; chips</p></div></body></html>".ToString(SourceCodeLanguage.HtmlFormatter, false, true);
+            Assert.StartsWith("<div class=\"divHtmlCode\" ><code><span class=\"CodeHtmlLtGt\">&lt;</span><span class=\"CodeHtmlTagName\">html</span>", html);
+            Assert.Contains("<span class=\"CodeHtmlTagName\">div</span> <span class=\"CodeHtmlAttributeName\">id</span><span class=\"CodeHtmlAttributeValue\">=\"main\"</span>", html);
+            Assert.Contains("<span class=\"CodeHtmlTagName\">p</span><span class=\"CodeHtmlLtGt\">&gt;</span>Fish &amp; chips<span class=\"CodeHtmlLtGt\">&lt;/</span>", html);
+        }
+
+        [Fact]
         public void NumbersLineBreaksAndSqlClausesComeOutAsMarkup()
         {
             Assert.Contains("<span class=\"CNumericalLiteral\">5</span>", "int x = 5;\r\n".ToString(SourceCodeLanguage.CFormatter, false, true));
