@@ -20,8 +20,8 @@ namespace belnetro.Tests
         [Fact]
         public void CSharpSourceBecomesHtml()
         {
-            string html = "class Greeter\r\n{\r\n    string Text = \"hi\";\r\n}\r\n".ToString(SourceCodeLanguage.CSharpFormatter, false, true);
-            Assert.StartsWith("<div class=\"divCsCode\" ><code>", html);
+            string html = "/// <summary>Says hi</summary>\r\nclass Greeter\r\n{\r\n    string Text = \"hi\";\r\n}\r\n".ToString(SourceCodeLanguage.CSharpFormatter, false, true);
+            Assert.StartsWith("<div class=\"divCsCode\" ><code>/// &lt;summary&gt;Says hi&lt;/summary&gt;<br />", html);
             Assert.Contains("<span class=\"CsKeyword\">class</span>", html);
             Assert.Contains("<span class=\"CsIdentifier\">Greeter</span>", html);
             Assert.Contains("<span class=\"CsStringLiteral\">&quot;hi&quot;</span>", html);

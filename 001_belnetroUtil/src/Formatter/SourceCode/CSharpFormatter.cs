@@ -275,20 +275,20 @@ namespace belnetro.Util.Formatter.SourceCode
 
                     case SyntaxKind.SingleLineCommentTrivia:
                     case SyntaxKind.MultiLineCommentTrivia:
-                        writeDelegate.Invoke(TokenType.Comment, trivia.ToString());
+                        writeDelegate.Invoke(TokenType.Comment, trivia.ToFullString());
                         break;
                     case SyntaxKind.DisabledTextTrivia:
-                        writeDelegate.Invoke(TokenType.DisabledText, trivia.ToString());
+                        writeDelegate.Invoke(TokenType.DisabledText, trivia.ToFullString());
                         break;
                     case SyntaxKind.DocumentationCommentExteriorTrivia:
-                        writeDelegate.Invoke(TokenType.Comment, trivia.ToString());
+                        writeDelegate.Invoke(TokenType.Comment, trivia.ToFullString());
                         break;
                     case SyntaxKind.RegionDirectiveTrivia:
                     case SyntaxKind.EndRegionDirectiveTrivia:
-                        writeDelegate.Invoke(TokenType.Region, trivia.ToString());
+                        writeDelegate.Invoke(TokenType.Region, trivia.ToFullString());
                         break;
                     default:
-                        writeDelegate.Invoke(TokenType.Undefined, trivia.ToString());
+                        writeDelegate.Invoke(TokenType.Undefined, trivia.ToFullString());
                         break;
                 }
                 // Passes the trivia on to the base walker, which descends into structured trivia

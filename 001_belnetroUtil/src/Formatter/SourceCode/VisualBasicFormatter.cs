@@ -227,20 +227,20 @@ namespace belnetro.Util.Formatter.SourceCode
                 switch (trivia.Kind())
                 {
                     case SyntaxKind.CommentTrivia:
-                        writeDelegate(TokenType.Comment, trivia.ToString());
+                        writeDelegate(TokenType.Comment, trivia.ToFullString());
                         break;
                     case SyntaxKind.DocumentationCommentTrivia:
-                        writeDelegate(TokenType.Comment, trivia.ToString());
+                        writeDelegate(TokenType.Comment, trivia.ToFullString());
                         break;
                     case SyntaxKind.DisabledTextTrivia:
-                        writeDelegate(TokenType.DisabledText, trivia.ToString());
+                        writeDelegate(TokenType.DisabledText, trivia.ToFullString());
                         break;
                     case SyntaxKind.RegionDirectiveTrivia:
                     case SyntaxKind.EndRegionDirectiveTrivia:
-                        writeDelegate(TokenType.Region, trivia.ToString());
+                        writeDelegate(TokenType.Region, trivia.ToFullString());
                         break;
                     default:
-                        writeDelegate(TokenType.Undefined, trivia.ToString());
+                        writeDelegate(TokenType.Undefined, trivia.ToFullString());
                         break;
                 }
                 // The base call runs after the trivia text has been written.
