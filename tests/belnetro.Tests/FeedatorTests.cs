@@ -15,7 +15,7 @@ namespace belnetro.Tests
 {
     /// <summary>
     /// Serves an RSS 2.0 feed for any path ending in ".xml" on 127.0.0.1, and 404 for other paths,
-    /// and names two of its feeds as the Feedator sources in appSettings.
+    /// and names two of its feeds and a missing one as the Feedator sources in appSettings.
     /// </summary>
     public sealed class FeedServer : IDisposable
     {
@@ -31,9 +31,10 @@ namespace belnetro.Tests
             // HttpUtility runs; outside a hosted site its appSettings hold nothing from this
             // project. Start it now so that every test reads the sources set here.
             System.Web.HttpUtility.HtmlEncode(string.Empty);
-            ConfigurationManager.AppSettings.Set("FeedatorSource000", "2");
+            ConfigurationManager.AppSettings.Set("FeedatorSource000", "3");
             ConfigurationManager.AppSettings.Set("FeedatorSource001", Root + "first.xml");
             ConfigurationManager.AppSettings.Set("FeedatorSource002", Root + "second.xml");
+            ConfigurationManager.AppSettings.Set("FeedatorSource003", Root + "missing");
         }
 
         public string Root { get; private set; }
@@ -134,12 +135,13 @@ namespace belnetro.Tests
         public void ConfiguredSourcesAreReadAndRendered()
         {
             Hashtable sources = Feedator.GetFeedatorSource();
-            Assert.Equal(2, sources.Count);
+            Assert.Equal(3, sources.Count);
             Assert.Equal(server.Root + "first.xml", sources["FeedatorSource001"]);
             Assert.Equal(server.Root + "second.xml", sources["FeedatorSource002"]);
+            Assert.Equal(server.Root + "missing", sources["FeedatorSource003"]);
 
             List<Rss> feeds = Feedator.CreateRss();
-            Assert.Equal(new[] { "Café /first.xml", "Café /second.xml" }, feeds.Select(r => r.Channel.Title.Text).OrderBy(t => t));
+            Assert.Equal(new[] { "Café /first.xml", "Café /second.xml", null }, feeds.Select(r => r == null ? null : r.Channel.Title.Text).OrderBy(t => t == null).ThenBy(t => t));
 
             string html = helper.FeedatorRss();
             Assert.Contains("/first.xml</p><p>Changes &amp; news</p><p>First</p><p>One</p><p>Changed by ann@example.org on Mon, 07 Dec 2026 10:00:00 GMT</p>", html);

@@ -30,11 +30,12 @@ namespace belnetro.Tests
         [Fact]
         public void CssBecomesHtml()
         {
-            string html = "h1, h2 { color: red; margin : 0 }\r\n".ToString(SourceCodeLanguage.CssFormatter, false, true);
+            string html = "h1, h2 { color: red; margin : 0 }\r\np {}\r\n".ToString(SourceCodeLanguage.CssFormatter, false, true);
             Assert.StartsWith("<div class=\"divCssCode\" ><code>", html);
             Assert.Contains("<span class =\"CodeCssName\" >h1, h2</span>", html);
             Assert.Contains("<span class =\"CodeCssAttributeName\" >&nbsp;&nbsp;color</span>: <span class =\"CodeCssAttributeValue\" >red</span>;", html);
             Assert.Contains("<span class =\"CodeCssAttributeName\" >&nbsp;&nbsp;margin</span>: <span class =\"CodeCssAttributeValue\" >0</span>;", html);
+            Assert.EndsWith("<span class =\"CodeCssName\" >p</span><br />{<br />}<br /><br /></code></div>", html);
         }
 
         [Fact]
