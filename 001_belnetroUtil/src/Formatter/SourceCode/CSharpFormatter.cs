@@ -296,7 +296,7 @@ namespace belnetro.Util.Formatter.SourceCode
                 base.VisitTrivia(trivia);
             }
             /// <summary>
-            /// The false argument keeps the base walker from visiting structured trivia itself.
+            /// Trivia depth, not StructuredTrivia, keeps the base walker out of structured trivia.
             /// </summary>
             public SyntaxWalkerEx() : base(SyntaxWalkerDepth.Trivia) { }
         }

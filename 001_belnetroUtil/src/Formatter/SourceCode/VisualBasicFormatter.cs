@@ -41,7 +41,6 @@ namespace belnetro.Util.Formatter.SourceCode
                     // a line break and a tab becomes two non-breaking spaces. For example, "a\tb"
                     // becomes "a&nbsp;&nbsp;b".
                     string encodedText = System.Web.HttpUtility.HtmlEncode(text).Replace("\r\n", "<br />").Replace("\t", "&nbsp;&nbsp;");
-                    text = text.Replace("\r\n", "<br />").Replace("\t", "&nbsp;&nbsp;");
                     switch (tk)
                     {
                         case TokenType.Undefined:
