@@ -20,10 +20,11 @@ namespace belnetro.Tests
         [Fact]
         public void CSharpSourceBecomesHtml()
         {
-            string html = "/// <summary>Says hi</summary>\r\nclass Greeter\r\n{\r\n    string Text = \"hi\";\r\n}\r\n".ToString(SourceCodeLanguage.CSharpFormatter, false, true);
+            string html = "/// <summary>Says hi</summary>\r\nclass Greeter : IGreeter\r\n{\r\n    string Text = \"hi\";\r\n}\r\n".ToString(SourceCodeLanguage.CSharpFormatter, false, true);
             Assert.StartsWith("<div class=\"divCsCode\" ><code>/// &lt;summary&gt;Says hi&lt;/summary&gt;<br />", html);
             Assert.Contains("<span class=\"CsKeyword\">class</span>", html);
             Assert.Contains("<span class=\"CsIdentifier\">Greeter</span>", html);
+            Assert.Contains("<span class=\"CsIdentifier\">IGreeter</span>", html);
             Assert.Contains("<span class=\"CsStringLiteral\">&quot;hi&quot;</span>", html);
         }
 
@@ -61,10 +62,10 @@ namespace belnetro.Tests
         [Fact]
         public void HtmlBecomesHighlightedHtml()
         {
-            string html = "<html><body><div id=\"main\"><p>Fish &amp; chips</p></div></body></html>".ToString(SourceCodeLanguage.HtmlFormatter, false, true);
+            string html = "<html><body><div id=\"main\"><p class=\"x\">Fish &amp; chips</p></div></body></html>".ToString(SourceCodeLanguage.HtmlFormatter, false, true);
             Assert.StartsWith("<div class=\"divHtmlCode\" ><code><span class=\"CodeHtmlLtGt\">&lt;</span><span class=\"CodeHtmlTagName\">html</span>", html);
-            Assert.Contains("<span class=\"CodeHtmlTagName\">div</span> <span class=\"CodeHtmlAttributeName\">id</span><span class=\"CodeHtmlAttributeValue\">=\"main\"</span>", html);
-            Assert.Contains("<span class=\"CodeHtmlTagName\">p</span><span class=\"CodeHtmlLtGt\">&gt;</span>Fish &amp; chips<span class=\"CodeHtmlLtGt\">&lt;/</span>", html);
+            Assert.Contains("<span class=\"CodeHtmlTagName\">div</span> <span class=\"CodeHtmlAttributeName\">id</span><span class=\"CodeHtmlAttributeValue\">=\"main\"</span><span class=\"CodeHtmlLtGt\">&gt;</span><br />", html);
+            Assert.Contains("<span class=\"CodeHtmlTagName\">p</span> <span class=\"CodeHtmlAttributeName\">class</span><span class=\"CodeHtmlAttributeValue\">=\"x\"</span><span class=\"CodeHtmlLtGt\">&gt;</span>Fish &amp; chips<span class=\"CodeHtmlLtGt\">&lt;/</span>", html);
         }
 
         [Fact]

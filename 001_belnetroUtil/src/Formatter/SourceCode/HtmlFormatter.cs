@@ -119,7 +119,7 @@ namespace belnetro.Util.Formatter.SourceCode
             StringBuilder opingTag = new StringBuilder();
             // Group 1 captures the attribute name and group 2 the value without its surrounding
             // quotes; quotes are optional, so unquoted values also match.
-            string attributesPattern = @"(\S+)=[""']?((?:.(?![""']?\s+(?:\S+)=|[>""']))+.)[""']?";
+            string attributesPattern = @"(\S+)=[""']?((?:.(?![""']?\s+(?:\S+)=|[>""']))*.)[""']?";
             Regex attributeRegEx = new Regex(attributesPattern, RegexOptions.IgnoreCase | RegexOptions.Compiled);
             MatchCollection attrMatches = null;
 
@@ -146,9 +146,9 @@ namespace belnetro.Util.Formatter.SourceCode
                     }
 
                     if (element.Children.Count == 0)
-                        opingTag.Append("<span class=\"CodeHtmlLtGt\">/&gt;</span>");
+                        opingTag.Append("<span class=\"CodeHtmlLtGt\">&gt;</span>");
                     else
-                        opingTag.Append("<span class=\"CodeHtmlLtGt\">/&gt;</span><br />");
+                        opingTag.Append("<span class=\"CodeHtmlLtGt\">&gt;</span><br />");
                 }
                 else
                 {
