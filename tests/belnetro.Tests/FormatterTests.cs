@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using belnetro.Util;
 using Xunit;
 
@@ -37,6 +38,8 @@ namespace belnetro.Tests
             Assert.Contains("<span class =\"CodeCssAttributeName\" >&nbsp;&nbsp;color</span>: <span class =\"CodeCssAttributeValue\" >red</span>;", html);
             Assert.Contains("<span class =\"CodeCssAttributeName\" >&nbsp;&nbsp;margin</span>: <span class =\"CodeCssAttributeValue\" >0</span>;", html);
             Assert.EndsWith("<span class =\"CodeCssName\" >p</span><br />{<br />}<br /><br /></code></div>", html);
+            // Text after the last block with no "{" after it, such as a closing comment, is passed over at once.
+            Assert.True(Task.Run(() => "p {}\r\n/* the end of the style sheet, with no rules after it */\r\n".ToString(SourceCodeLanguage.CssFormatter, false, true)).Wait(10000));
         }
 
         [Fact]
@@ -52,11 +55,14 @@ namespace belnetro.Tests
         [Fact]
         public void VisualBasicSourceBecomesHtml()
         {
-            string html = "Class Greeter\r\n    Dim Text As String = \"hi\"\r\nEnd Class\r\n".ToString(SourceCodeLanguage.VisualBasicFormatter, false, true);
+            string html = "Class Greeter\r\n    Dim Text As String = \"hi\"\r\n    Dim Owner As Form\r\n    Sub Hello()\r\n        Foo()\r\n    End Sub\r\nEnd Class\r\n".ToString(SourceCodeLanguage.VisualBasicFormatter, false, true);
             Assert.StartsWith("<div class=\"divVBCode\" ><code>", html);
             Assert.Contains("<span class=\"VBKeyword\">Class</span>", html);
             Assert.Contains("<span class=\"VBIdentifier\">Greeter</span>", html);
             Assert.Contains("<span class=\"VBStringLiteral\">&quot;hi&quot;</span>", html);
+            Assert.Contains("<span class=\"VBIdentifier\">Form</span>", html);
+            // A call that the semantic model can't resolve is no type name.
+            Assert.Contains("<br />        Foo()<br />", html);
         }
 
         [Fact]
@@ -73,6 +79,8 @@ namespace belnetro.Tests
         {
             Assert.Contains("<span class=\"CNumericalLiteral\">5</span>", "int x = 5;\r\n".ToString(SourceCodeLanguage.CFormatter, false, true));
             Assert.Contains("<span class=\"CsComment\">/* one<br />two */</span>", "/* one\r\ntwo */\r\nclass A { }\r\n".ToString(SourceCodeLanguage.CSharpFormatter, false, true));
+            Assert.Contains("<span class=\"CComment\">/* one<br />two */</span>", "/* one\r\ntwo */\r\nint x;\r\n".ToString(SourceCodeLanguage.CFormatter, false, true));
+            Assert.Contains("<span class=\"VBComment\">&#39; one&nbsp;&nbsp;two</span>", "' one\ttwo\r\nClass A\r\nEnd Class\r\n".ToString(SourceCodeLanguage.VisualBasicFormatter, false, true));
             string sql = "SELECT a FROM t WHERE a = 1\r\n".ToString(SourceCodeLanguage.SqlFormatter, false, true);
             Assert.Contains("<span class=\"CodeSqlIdentifier\" >t</span><br/><span class=\"CodeSqlWhere\" >where</span>", sql);
         }

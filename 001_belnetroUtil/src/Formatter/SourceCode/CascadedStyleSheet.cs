@@ -16,7 +16,7 @@ namespace belnetro.Util.Formatter.SourceCode
         /// One match per "selectors { name: value; ... }" block; the selector text and each
         /// name/value pair are captured, and repeated captures keep all pairs of a block.
         /// </summary>
-        const string CSSGroups = "(?<stylename>(?:(?:[^,{]+),?)*?)\\{(?:(?<attributename>[^}:]+):?(?<attributevalue>[^};]+);?)*?\\}";
+        const string CSSGroups = "(?<stylename>(?:(?>[^,{]+),?)*?)\\{(?:(?<attributename>[^}:]+):?(?<attributevalue>[^};]+);?)*?\\}";
         const string StyleNameKey = "stylename";
         const string AttributeNameKey = "attributename";
         const string AttributeValueKey = "attributevalue";

@@ -85,6 +85,7 @@ namespace belnetro.Util.Formatter.SourceCode
                 }
                 stringBuilder.Append(output);
             }
+            wb.Dispose();
 
             //Return the fully formatted result
             return stringBuilder;

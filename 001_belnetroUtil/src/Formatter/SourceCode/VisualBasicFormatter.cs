@@ -192,13 +192,13 @@ namespace belnetro.Util.Formatter.SourceCode
                         bool isGenericType =
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ImplementsClause) ||
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.AsNewClause) ||
-                            token.Parent.Kind() == SyntaxKind.IdentifierName ||
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.SimpleAsClause) ||
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.GetTypeExpression) ||
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ObjectCreationExpression && token.GetNextToken(false, false, false).Kind() != SyntaxKind.OpenParenToken) ||
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.GetPreviousToken(false, false, false).Kind() == SyntaxKind.DotToken) ||
-                            (token.Parent.Kind() == SyntaxKind.IdentifierName || token.Parent.Kind() == SyntaxKind.IdentifierName || token.Parent.Kind() == SyntaxKind.GenericName) ||
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.InheritsStatement || token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ImplementsStatement || token.Parent.Kind() == SyntaxKind.GenericName) ||
                             (token.Parent.Kind() == SyntaxKind.GenericName && token.Parent.Parent.Kind() == SyntaxKind.GetTypeExpression) ||
-                            (token.Parent.Kind() == SyntaxKind.IdentifierName || token.Parent.Kind() == SyntaxKind.IdentifierName || token.Parent.Kind() == SyntaxKind.IdentifierName) ||
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.CTypeExpression || token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.DirectCastExpression || token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.TryCastExpression) ||
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.TypeArgumentList) ||
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ArgumentList && token.Parent.Parent.Parent.Kind() == SyntaxKind.ImplementsClause && !(token.GetPreviousToken(false, false, false).Kind() == SyntaxKind.DotToken || Char.IsLower(token.ToString()[0]))) ||
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ArgumentList && !(token.GetPreviousToken(false, false, false).Kind() == SyntaxKind.DotToken || Char.IsLower(token.ToString()[0])));
