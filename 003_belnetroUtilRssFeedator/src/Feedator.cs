@@ -76,7 +76,8 @@ namespace belnetro.Util.RssFeedator
             foreach (String item in url.Values)
             {
                 //Convert the string to Uri type
-                Rss _rss = GetObject(new Uri(item));
+                Uri FeedUri;
+                Rss _rss = Uri.TryCreate(item, UriKind.Absolute, out FeedUri) ? GetObject(FeedUri) : null;
                 //add the file to the list
                 _Rss.Add(_rss);
             }
@@ -108,12 +109,13 @@ namespace belnetro.Util.RssFeedator
         private static Rss GetObject(Uri FeedUri)
         {
             Rss _Rss = null;
+            HttpWebResponse FeedResponse = null;
             try
             {
                 //Create a web request based on the url
                 HttpWebRequest FeedRequest = (HttpWebRequest)WebRequest.Create(FeedUri);
                 //Get the web response to the web rqeuest
-                HttpWebResponse FeedResponse = (HttpWebResponse)FeedRequest.GetResponse();
+                FeedResponse = (HttpWebResponse)FeedRequest.GetResponse();
                 //Make sure the response is a valid type
                 if (FeedResponse.StatusCode == HttpStatusCode.OK)
                 {
@@ -199,6 +201,11 @@ namespace belnetro.Util.RssFeedator
             {
                 //return nothing
                 return null;
+            }
+            finally
+            {
+                //Give the connection back, also when the status or the xml is not usable
+                if (FeedResponse != null) FeedResponse.Close();
             }
             return _Rss;
         }

@@ -3,11 +3,15 @@ using System.Text;
 using System.Web;
 using System.Web.Mvc;
 using System.Collections.Generic;
+using Ganss.Xss;
 
 namespace belnetro.Util.RssFeedator
 {
     public static class Helpers
     {
+        // Feed descriptions are HTML from another site: only markup that can't run script is kept.
+        static readonly HtmlSanitizer Sanitizer = new HtmlSanitizer();
+
         /// <summary>
         /// Helper method to use on main page
         /// </summary>
@@ -34,9 +38,9 @@ namespace belnetro.Util.RssFeedator
                     {
                         sb.Append("<p>" + HttpUtility.HtmlEncode((string)cc.Title) + "</p>");
                         if (cc.Description.Text.Contains("<div"))
-                            sb.Append((string)cc.Description);
+                            sb.Append(Sanitizer.Sanitize((string)cc.Description));
                         else
-                            sb.Append("<p>" + (string)cc.Description + "</p>");
+                            sb.Append("<p>" + Sanitizer.Sanitize((string)cc.Description) + "</p>");
                         sb.Append("<p>Changed by " + HttpUtility.HtmlEncode((string)cc.Author) + " on " + HttpUtility.HtmlEncode((string)cc.PublishDate) + "</p>");
                     }
                     sb.Append("</div>");
@@ -74,9 +78,9 @@ namespace belnetro.Util.RssFeedator
                 sb.Append("<p class=\"subheading\"><a target=\"_blank\" href=\"" + HttpUtility.HtmlAttributeEncode(cc.Link.Text) + "\">" + HttpUtility.HtmlEncode((string)cc.Title) + "</a></p>");
                 // Check to see if it contains div tags
                 if (cc.Description.Text.Contains("<div>"))
-                    sb.Append((string)cc.Description);
+                    sb.Append(Sanitizer.Sanitize((string)cc.Description));
                 else
-                    sb.Append("<p class=\"subheadingDesc\">" + (string)cc.Description + "</p>");
+                    sb.Append("<p class=\"subheadingDesc\">" + Sanitizer.Sanitize((string)cc.Description) + "</p>");
                 sb.Append("<p class=\"smalltext\">Changed by " + HttpUtility.HtmlEncode((string)cc.Author) + " on " + HttpUtility.HtmlEncode((string)cc.PublishDate) + "</p>");
                 sb.Append("</div>");
             }

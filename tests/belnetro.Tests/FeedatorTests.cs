@@ -52,14 +52,16 @@ namespace belnetro.Tests
                     byte[] body = Encoding.GetEncoding("iso-8859-1").GetBytes(
                         "<?xml version=\"1.0\" encoding=\"iso-8859-1\"?><rss version=\"2.0\"><channel>" +
                         "<title>Café " + path + "</title><link>http://127.0.0.1/site/project/feeds/rss</link><description>Changes &amp; news</description>" +
-                        "<item><title>First</title><link>http://127.0.0.1/site/1</link><description>One</description><author>ann@example.org</author><pubDate>Mon, 07 Dec 2026 10:00:00 GMT</pubDate><guid>g1</guid></item>" +
+                        "<item><title>First</title><link>http://127.0.0.1/site/1</link><description>One &lt; two</description><author>ann@example.org</author><pubDate>Mon, 07 Dec 2026 10:00:00 GMT</pubDate><guid>g1</guid></item>" +
                         "<item><title>Second</title><link>http://127.0.0.1/site/2</link><description>&lt;div&gt;Two&lt;/div&gt;</description><author>bob@example.org</author><pubDate>Tue, 08 Dec 2026 11:00:00 GMT</pubDate><guid>g2</guid></item>" +
                         "</channel></rss>");
                     context.Response.ContentType = "application/rss+xml; charset=iso-8859-1";
                     context.Response.OutputStream.Write(body, 0, body.Length);
                 }
                 else
-                    context.Response.StatusCode = 404;
+                    context.Response.StatusCode = path == "/accepted" ? 202 : 404;
+                if (path == "/accepted")
+                    context.Response.OutputStream.Write(new byte[1000], 0, 1000);
                 context.Response.Close();
             }
         }
@@ -102,6 +104,9 @@ namespace belnetro.Tests
         [Fact]
         public void CreateRssReadsOneFeedAndGivesNullWhenItCannotBeRead()
         {
+            // A response that is not 200 OK gives null, and gives its connection back.
+            for (int i = 0; i < 3; i++)
+                Assert.Null(Feedator.CreateRss(new Uri(server.Root + "accepted")));
             Rss rss = Feedator.CreateRss(new Uri(server.Root + "first.xml"));
             Assert.Equal("Café /first.xml", rss.Channel.Title.Text);
             Assert.Equal("http://127.0.0.1/site/project/feeds/rss", rss.Channel.Link.Text);
@@ -124,7 +129,7 @@ namespace belnetro.Tests
             string html = helper.FeedatorRss(new Uri(server.Root + "first.xml"));
             Assert.StartsWith("<div><div><p class=\"heading\"><a target=\"_blank\" href=\"http://127.0.0.1/site/\">Caf", html);
             Assert.Contains("<p class=\"headingDesc\">Changes &amp; news</p>", html);
-            Assert.Contains("<p class=\"subheading\"><a target=\"_blank\" href=\"http://127.0.0.1/site/1\">First</a></p><p class=\"subheadingDesc\">One</p>", html);
+            Assert.Contains("<p class=\"subheading\"><a target=\"_blank\" href=\"http://127.0.0.1/site/1\">First</a></p><p class=\"subheadingDesc\">One &lt; two</p>", html);
             Assert.Contains("<p class=\"smalltext\">Changed by ann@example.org on Mon, 07 Dec 2026 10:00:00 GMT</p>", html);
             Assert.Contains("</p><div>Two</div><p class=\"smalltext\">Changed by bob@example.org on Tue, 08 Dec 2026 11:00:00 GMT</p>", html);
 
@@ -144,7 +149,7 @@ namespace belnetro.Tests
             Assert.Equal(new[] { "Café /first.xml", "Café /second.xml", null }, feeds.Select(r => r == null ? null : r.Channel.Title.Text).OrderBy(t => t == null).ThenBy(t => t));
 
             string html = helper.FeedatorRss();
-            Assert.Contains("/first.xml</p><p>Changes &amp; news</p><p>First</p><p>One</p><p>Changed by ann@example.org on Mon, 07 Dec 2026 10:00:00 GMT</p>", html);
+            Assert.Contains("/first.xml</p><p>Changes &amp; news</p><p>First</p><p>One &lt; two</p><p>Changed by ann@example.org on Mon, 07 Dec 2026 10:00:00 GMT</p>", html);
             Assert.Contains("/second.xml</p>", html);
             Assert.Contains("<p>Second</p><div>Two</div><p>Changed by bob", html);
         }
