@@ -14,8 +14,9 @@ using Xunit;
 namespace belnetro.Tests
 {
     /// <summary>
-    /// Serves an RSS 2.0 feed for any path ending in ".xml" on 127.0.0.1, and 404 for other paths,
-    /// and names two of its feeds and a missing one as the Feedator sources in appSettings.
+    /// Serves an RSS 2.0 feed for any path ending in ".xml" on 127.0.0.1, 202 with a body that is no feed
+    /// for "/accepted" and 404 for other paths, and names two of its feeds and a missing one as the
+    /// Feedator sources in appSettings.
     /// </summary>
     public sealed class FeedServer : IDisposable
     {
@@ -58,10 +59,13 @@ namespace belnetro.Tests
                     context.Response.ContentType = "application/rss+xml; charset=iso-8859-1";
                     context.Response.OutputStream.Write(body, 0, body.Length);
                 }
-                else
-                    context.Response.StatusCode = path == "/accepted" ? 202 : 404;
-                if (path == "/accepted")
+                else if (path == "/accepted")
+                {
+                    context.Response.StatusCode = 202;
                     context.Response.OutputStream.Write(new byte[1000], 0, 1000);
+                }
+                else
+                    context.Response.StatusCode = 404;
                 context.Response.Close();
             }
         }
