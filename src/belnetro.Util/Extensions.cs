@@ -21,12 +21,12 @@ namespace belnetro.Util
         /// Maps the enum member name to a formatter class name, so each SourceCodeLanguage member
         /// needs a class with exactly that name.
         /// </summary>
-        public static string ToString(this string thisString, belnetro.Util.SourceCodeLanguage sourceLanguage, bool quotedIdenfifiers, bool htmlBased)
+        public static string ToString(this string thisString, belnetro.Util.SourceCodeLanguage sourceLanguage, bool quotedIdentifiers, bool htmlBased)
         {
             string sLang = Enum.GetName(typeof(belnetro.Util.SourceCodeLanguage), sourceLanguage).ToString();
-            return belnetro.Util.Extensions.ToString(thisString, sLang, quotedIdenfifiers, htmlBased);
+            return belnetro.Util.Extensions.ToString(thisString, sLang, quotedIdentifiers, htmlBased);
         }
-        public static string ToString(this string thisString, string SourceCodeLanguageTypeName, bool quotedIdenfifiers, bool htmlBased)
+        public static string ToString(this string thisString, string SourceCodeLanguageTypeName, bool quotedIdentifiers, bool htmlBased)
         {
 
             // The name is looked up in this namespace in the calling assembly. A name such as
@@ -55,7 +55,7 @@ namespace belnetro.Util
                 // A Format overload with any parameter count other than three is not called and
                 // results in an empty string.
                 if (paramInfo.Length == 3)
-                res = methodInfo.Invoke(obj, new object[] { thisString, quotedIdenfifiers, htmlBased });
+                res = methodInfo.Invoke(obj, new object[] { thisString, quotedIdentifiers, htmlBased });
 
             }
 

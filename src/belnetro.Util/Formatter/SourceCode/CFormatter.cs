@@ -16,9 +16,9 @@ namespace belnetro.Util.Formatter.SourceCode
     {
 
 
-        public override StringBuilder Format(string input, bool quotedIdenfifiers, bool htmlBased)
+        public override StringBuilder Format(string input, bool quotedIdentifiers, bool htmlBased)
         {
-            StringBuilder _sb = FormatNow(input, quotedIdenfifiers, htmlBased);
+            StringBuilder _sb = FormatNow(input, quotedIdentifiers, htmlBased);
 
 
             // Wrapped in a div with class "divCCode" to tell it apart from the C# and CSS output.
@@ -26,7 +26,7 @@ namespace belnetro.Util.Formatter.SourceCode
         }
 
 
-        private StringBuilder FormatNow(string input, bool quotedIdenfifiers, bool htmlBased)
+        private StringBuilder FormatNow(string input, bool quotedIdentifiers, bool htmlBased)
         {
 
 

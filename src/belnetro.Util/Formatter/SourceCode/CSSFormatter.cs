@@ -11,14 +11,14 @@ namespace belnetro.Util.Formatter.SourceCode
     {
         #region CodeFormatter Members
 
-        public override StringBuilder Format(string input, bool quotedIdenfifiers, bool htmlBased)
+        public override StringBuilder Format(string input, bool quotedIdentifiers, bool htmlBased)
         {
-            StringBuilder _sb = FormatNow(input, quotedIdenfifiers, htmlBased);
+            StringBuilder _sb = FormatNow(input, quotedIdentifiers, htmlBased);
 
 
             return new StringBuilder("<div class=\"divCssCode\" ><code>" + _sb.ToString() + "</code></div>");
         }
-        private StringBuilder FormatNow(string input, bool quotedIdenfifiers, bool htmlBased)
+        private StringBuilder FormatNow(string input, bool quotedIdentifiers, bool htmlBased)
         {
             StringBuilder _sb = new StringBuilder();
            

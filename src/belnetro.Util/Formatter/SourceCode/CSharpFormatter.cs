@@ -18,16 +18,16 @@ namespace belnetro.Util.Formatter.SourceCode
     {
 
 
-        public override StringBuilder Format(string input, bool quotedIdenfifiers, bool htmlBased)
+        public override StringBuilder Format(string input, bool quotedIdentifiers, bool htmlBased)
         {
-            StringBuilder _sb= FormatNow(input, quotedIdenfifiers, htmlBased);
+            StringBuilder _sb= FormatNow(input, quotedIdentifiers, htmlBased);
 
 
             // The fragment is wrapped in a div with class "divCsCode", so page styles can target
             // C# blocks apart from the C and CSS output.
             return new StringBuilder("<div class=\"divCsCode\" ><code>" + _sb.ToString() + "</code></div>");
         }
-        private StringBuilder FormatNow(string input, bool quotedIdenfifiers, bool htmlBased)
+        private StringBuilder FormatNow(string input, bool quotedIdentifiers, bool htmlBased)
         {
 
             var tree = CSharpSyntaxTree.ParseText(input);

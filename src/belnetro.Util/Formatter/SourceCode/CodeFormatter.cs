@@ -11,7 +11,7 @@ namespace belnetro.Util.Formatter.SourceCode
         /// <summary>
         /// Formats source code to colored Html code
         /// </summary>
-        public abstract StringBuilder Format(string input, bool quotedIdenfifiers, bool htmlBased);
+        public abstract StringBuilder Format(string input, bool quotedIdentifiers, bool htmlBased);
         /// <summary>
         /// Returns the code tokens in an array of string
         /// </summary>

@@ -21,12 +21,12 @@ namespace belnetro.Util.Formatter.SourceCode
         /// Format HTML source code as highlighted markup
         /// </summary>
         /// <param name="input">HTML source code</param>
-        /// <param name="quotedIdenfifiers">Not used by the HTML formatter</param>
+        /// <param name="quotedIdentifiers">Not used by the HTML formatter</param>
         /// <param name="htmlBased">Not used by the HTML formatter</param>
         /// <returns>Formatted string</returns>
-        public override StringBuilder Format(String input, Boolean quotedIdenfifiers, bool htmlBased)
+        public override StringBuilder Format(String input, Boolean quotedIdentifiers, bool htmlBased)
         {
-            StringBuilder result = FormatNow(input, quotedIdenfifiers, htmlBased);
+            StringBuilder result = FormatNow(input, quotedIdentifiers, htmlBased);
 
             //Return the fully formatted result
             return new StringBuilder("<div class=\"divHtmlCode\" ><code>" + result.ToString() + "</code></div>");
@@ -36,7 +36,7 @@ namespace belnetro.Util.Formatter.SourceCode
 
 
         #region private Region
-        private StringBuilder FormatNow(String input, Boolean quotedIdenfifiers, bool htmlBased)
+        private StringBuilder FormatNow(String input, Boolean quotedIdentifiers, bool htmlBased)
         {
             StringBuilder stringBuilder = new StringBuilder();
 
@@ -97,18 +97,18 @@ namespace belnetro.Util.Formatter.SourceCode
             StringBuilder outputString = new StringBuilder();
             String tag = "";
 
-            foreach (HtmlElement chidlElement in element.Children)
+            foreach (HtmlElement childElement in element.Children)
             {
-                if (chidlElement.Children != null && chidlElement.Children.Count > 0)
+                if (childElement.Children != null && childElement.Children.Count > 0)
                 {
-                    outputString.Append(this.CreateOpeningTag(chidlElement).ToString());
-                    tag = this.ParseElementWithChild(chidlElement).ToString();
+                    outputString.Append(this.CreateOpeningTag(childElement).ToString());
+                    tag = this.ParseElementWithChild(childElement).ToString();
                     outputString.Append(tag);
-                    outputString.Append(this.CreateClosingTag(chidlElement).ToString());
+                    outputString.Append(this.CreateClosingTag(childElement).ToString());
                 }
                 else
                 {
-                    tag = this.ParseElementWithoutChild(chidlElement).ToString();
+                    tag = this.ParseElementWithoutChild(childElement).ToString();
                     outputString.Append(tag);
                 }
             }
@@ -117,7 +117,7 @@ namespace belnetro.Util.Formatter.SourceCode
 
         private StringBuilder CreateOpeningTag(HtmlElement element)
         {
-            StringBuilder opingTag = new StringBuilder();
+            StringBuilder openingTag = new StringBuilder();
             // Group 1 captures the attribute name and group 2 the value without its surrounding
             // quotes; quotes are optional, so unquoted values also match.
             string attributesPattern = @"(\S+)=[""']?((?:.(?![""']?\s+(?:\S+)=|[>""']))*.)[""']?";
@@ -137,33 +137,33 @@ namespace belnetro.Util.Formatter.SourceCode
                 {
                     // The tag name is shown only when the outer markup contains "<" followed by it
                     // with the same case as TagName.
-                    opingTag.Append((element.OuterHtml.Contains("<" + element.TagName) ? "<span class=\"CodeHtmlLtGt\">&lt;</span><span class=\"CodeHtmlTagName\">" + element.TagName.ToLower() + "</span>" : ""));
+                    openingTag.Append((element.OuterHtml.Contains("<" + element.TagName) ? "<span class=\"CodeHtmlLtGt\">&lt;</span><span class=\"CodeHtmlTagName\">" + element.TagName.ToLower() + "</span>" : ""));
                     foreach (Match attrMatch in attrMatches)
                     {
                         if (attrMatch.Groups.Count == 3)
                         {
-                            opingTag.Append(" <span class=\"CodeHtmlAttributeName\">" + WebUtility.HtmlEncode(attrMatch.Groups[1].Value) + "</span><span class=\"CodeHtmlAttributeValue\">=\"" + WebUtility.HtmlEncode(attrMatch.Groups[2].Value) + "\"</span>");
+                            openingTag.Append(" <span class=\"CodeHtmlAttributeName\">" + WebUtility.HtmlEncode(attrMatch.Groups[1].Value) + "</span><span class=\"CodeHtmlAttributeValue\">=\"" + WebUtility.HtmlEncode(attrMatch.Groups[2].Value) + "\"</span>");
                         }
                     }
 
                     if (element.Children.Count == 0)
-                        opingTag.Append("<span class=\"CodeHtmlLtGt\">&gt;</span>");
+                        openingTag.Append("<span class=\"CodeHtmlLtGt\">&gt;</span>");
                     else
-                        opingTag.Append("<span class=\"CodeHtmlLtGt\">&gt;</span><br />");
+                        openingTag.Append("<span class=\"CodeHtmlLtGt\">&gt;</span><br />");
                 }
                 else
                 {
                     // A tag without attributes is shown only when OuterHtml holds "<name>" exactly
                     // as TagName spells it; otherwise nothing is emitted for the opening tag.
                     if (element.Children.Count == 0)
-                        opingTag.Append((element.OuterHtml.Contains("<" + element.TagName + ">") ? "<span class=\"CodeHtmlLtGt\">&lt;</span><span class=\"CodeHtmlTagName\">" + element.TagName + "</span><span class=\"CodeHtmlLtGt\">&gt;</span>" : ""));
+                        openingTag.Append((element.OuterHtml.Contains("<" + element.TagName + ">") ? "<span class=\"CodeHtmlLtGt\">&lt;</span><span class=\"CodeHtmlTagName\">" + element.TagName + "</span><span class=\"CodeHtmlLtGt\">&gt;</span>" : ""));
                     else
-                        opingTag.Append((element.OuterHtml.Contains("<" + element.TagName + ">") ? "<span class=\"CodeHtmlLtGt\">&lt;</span><span class=\"CodeHtmlTagName\">" + element.TagName + "</span><span class=\"CodeHtmlLtGt\">&gt;</span><br />" : ""));
+                        openingTag.Append((element.OuterHtml.Contains("<" + element.TagName + ">") ? "<span class=\"CodeHtmlLtGt\">&lt;</span><span class=\"CodeHtmlTagName\">" + element.TagName + "</span><span class=\"CodeHtmlLtGt\">&gt;</span><br />" : ""));
                 }
             }
 
 
-            return opingTag;
+            return openingTag;
         }
 
         /// <summary>

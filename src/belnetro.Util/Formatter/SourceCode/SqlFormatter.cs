@@ -725,25 +725,25 @@ namespace belnetro.Util.Formatter.SourceCode
         /// Code format
         /// </summary>
         /// <param name="input">Input code string</param>
-        /// <param name="quotedIdenfifiers">Quoted identifiers</param>
+        /// <param name="quotedIdentifiers">Quoted identifiers</param>
         /// <param name="htmlBased">Html-based format or text format</param>
         /// <returns>Formatted code string</returns>
-        public override StringBuilder Format(string input, bool quotedIdenfifiers, bool htmlBased)
+        public override StringBuilder Format(string input, bool quotedIdentifiers, bool htmlBased)
         {
             // The parser reports errors as plain text, but Format wraps the result in the same
             // HTML container either way.
-            StringBuilder sb = FormatNow(input, quotedIdenfifiers, htmlBased);
+            StringBuilder sb = FormatNow(input, quotedIdentifiers, htmlBased);
             // The outer div carries the "divSqlCode" class so page styles can target the whole
             // block. The inner content is already HTML-encoded token by token.
             StringBuilder x = new StringBuilder("<div class=\"divSqlCode\" ><code>" + sb.ToString() + "</code></div>");
             return x;
 
         }
-        private StringBuilder FormatNow(string input, bool quotedIdenfifiers, bool htmlBased)
+        private StringBuilder FormatNow(string input, bool quotedIdentifiers, bool htmlBased)
         {
             // The flag decides whether the parser reads double-quoted text as an identifier or as
             // a string literal. That changes the token types and so the span classes produced.
-            Microsoft.SqlServer.TransactSql.ScriptDom.TSql100Parser parser = new Microsoft.SqlServer.TransactSql.ScriptDom.TSql100Parser(quotedIdenfifiers);
+            Microsoft.SqlServer.TransactSql.ScriptDom.TSql100Parser parser = new Microsoft.SqlServer.TransactSql.ScriptDom.TSql100Parser(quotedIdentifiers);
             System.Text.StringBuilder sb = null;
 
             string sql;

@@ -9,9 +9,9 @@ namespace belnetro.Util.Formatter.SourceCode
 {
     internal class VisualBasicFormatter : CodeFormatter
     {
-        public override StringBuilder Format(string input, bool quotedIdenfifiers, bool htmlBased)
+        public override StringBuilder Format(string input, bool quotedIdentifiers, bool htmlBased)
         {
-            StringBuilder sb = FormatNow(input, quotedIdenfifiers, htmlBased);
+            StringBuilder sb = FormatNow(input, quotedIdentifiers, htmlBased);
 
             // The highlighted markup is wrapped in a code element inside a div with class
             // divVBCode.
@@ -20,7 +20,7 @@ namespace belnetro.Util.Formatter.SourceCode
 
 
 
-        private StringBuilder FormatNow(string input, bool quotedIdenfifiers, bool htmlBased)
+        private StringBuilder FormatNow(string input, bool quotedIdentifiers, bool htmlBased)
         {
             SyntaxTree tree = VisualBasicSyntaxTree.ParseText(input);
 
