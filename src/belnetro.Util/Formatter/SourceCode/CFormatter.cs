@@ -97,11 +97,11 @@ namespace belnetro.Util.Formatter.SourceCode
 
             SemanticModel semanticModel;
             Action<TokenType, string> writeDelegate;
-            internal void DoVisit(SyntaxNode token, SemanticModel semanticModel, Action<TokenType, string> writeDelegate)
+            internal void DoVisit(SyntaxNode node, SemanticModel semanticModel, Action<TokenType, string> writeDelegate)
             {
                 this.semanticModel = semanticModel;
                 this.writeDelegate = writeDelegate;
-                Visit(token);
+                Visit(node);
 
             }
 

@@ -103,11 +103,11 @@ namespace belnetro.Util.Formatter.SourceCode
 
             SemanticModel semanticModel;
             Action<TokenType, string> writeDelegate;
-            internal void DoVisit(SyntaxNode token, SemanticModel semanticModel, Action<TokenType, string> writeDelegate)
+            internal void DoVisit(SyntaxNode node, SemanticModel semanticModel, Action<TokenType, string> writeDelegate)
             {
                 this.semanticModel = semanticModel;
                 this.writeDelegate = writeDelegate;
-                Visit(token);
+                Visit(node);
 
             }
 
@@ -182,9 +182,9 @@ namespace belnetro.Util.Formatter.SourceCode
                             else if (token.Parent is TypeDeclarationSyntax)
                             {
                                 TypeDeclarationSyntax type = (TypeDeclarationSyntax)token.Parent;
-                                var symbInfo = semanticModel.GetDeclaredSymbol(type);
-                                if (symbInfo != null && symbInfo.Kind != SymbolKind.ErrorType)
-                                    switch (symbInfo.Kind)
+                                var symbol = semanticModel.GetDeclaredSymbol(type);
+                                if (symbol != null && symbol.Kind != SymbolKind.ErrorType)
+                                    switch (symbol.Kind)
                                     {
                                         case SymbolKind.NamedType: writeDelegate.Invoke(TokenType.Identifier,
                                             token.ToString());

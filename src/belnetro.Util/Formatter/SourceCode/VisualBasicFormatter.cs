@@ -87,11 +87,11 @@ namespace belnetro.Util.Formatter.SourceCode
             /// The model and delegate are kept in fields for the whole walk. One instance therefore
             /// serves a single DoVisit call at a time.
             /// </summary>
-            internal void DoVisit(SyntaxNode token, SemanticModel semanticModel, Action<TokenType, string> writeDelegate)
+            internal void DoVisit(SyntaxNode node, SemanticModel semanticModel, Action<TokenType, string> writeDelegate)
             {
                 this.semanticModel = semanticModel;
                 this.writeDelegate = writeDelegate;
-                this.Visit(token);
+                this.Visit(node);
             }
 
             StringBuilder sb = new StringBuilder();
@@ -189,7 +189,7 @@ namespace belnetro.Util.Formatter.SourceCode
                         // Syntax-shape test for identifiers the semantic model could not classify.
                         // The argument-list cases read the first character of the token text, so
                         // that text must be non-empty.
-                        bool isGenericType =
+                        bool isTypeName =
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ImplementsClause) ||
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.AsNewClause) ||
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.SimpleAsClause) ||
@@ -204,7 +204,7 @@ namespace belnetro.Util.Formatter.SourceCode
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ArgumentList && !(token.GetPreviousToken(false, false, false).Kind() == SyntaxKind.DotToken || Char.IsLower(token.ToString()[0])));
                         // A match is styled as an identifier and anything else is written as plain
                         // text. Either way the token text is still emitted.
-                        if (isGenericType)
+                        if (isTypeName)
                             writeDelegate(TokenType.Identifier, token.ToString());
                         else
                         {
