@@ -23,7 +23,7 @@ namespace belnetro.Util
         /// </summary>
         public static string ToString(this string thisString, belnetro.Util.SourceCodeLanguage sourceLanguage, bool quotedIdentifiers, bool htmlBased)
         {
-            string sLang = Enum.GetName(typeof(belnetro.Util.SourceCodeLanguage), sourceLanguage).ToString();
+            string sLang = Enum.GetName(typeof(belnetro.Util.SourceCodeLanguage), sourceLanguage);
             return belnetro.Util.Extensions.ToString(thisString, sLang, quotedIdentifiers, htmlBased);
         }
         public static string ToString(this string thisString, string SourceCodeLanguageTypeName, bool quotedIdentifiers, bool htmlBased)

@@ -53,7 +53,6 @@ namespace belnetro.Util.Formatter.SourceCode
         {
             _cssContent = CssContent;
 
-            List<KeyValuePair<string,List<KeyValuePair <string,string>>>> s = new List<KeyValuePair<string, List<KeyValuePair<string, string>>>>();
             if (!string.IsNullOrEmpty(_cssContent))
             {
                 MatchCollection _matches = _styleRegex.Matches(_cssContent);

@@ -735,8 +735,7 @@ namespace belnetro.Util.Formatter.SourceCode
             StringBuilder sb = FormatNow(input, quotedIdentifiers, htmlBased);
             // The outer div carries the "divSqlCode" class so page styles can target the whole
             // block. The inner content is already HTML-encoded token by token.
-            StringBuilder x = new StringBuilder("<div class=\"divSqlCode\" ><code>" + sb.ToString() + "</code></div>");
-            return x;
+            return new StringBuilder("<div class=\"divSqlCode\" ><code>" + sb.ToString() + "</code></div>");
 
         }
         private StringBuilder FormatNow(string input, bool quotedIdentifiers, bool htmlBased)
@@ -776,8 +775,6 @@ namespace belnetro.Util.Formatter.SourceCode
             //重点：使用new StringReader(input)可把字符串转换成TextReader
 
             f=parser.Parse(new System.IO.StringReader(input), out errs);
-            Microsoft.SqlServer.TransactSql.ScriptDom.TSqlFragment f2 = null;
-            IList<Microsoft.SqlServer.TransactSql.ScriptDom.TSqlParserToken> list;
 
            // 语法正确进行格式化
             if ((errs == null || errs.Count <= 0))
@@ -792,17 +789,12 @@ namespace belnetro.Util.Formatter.SourceCode
                 // Only a clean second parse produces highlighted output.
                 if ((errs == null || errs.Count <= 0))
                 {
-                    // ScriptTokenStream is available on TSqlFragment, so the parse result is
-                    // viewed as that type.
-                    f2 = f as Microsoft.SqlServer.TransactSql.ScriptDom.TSqlFragment;//执行完ScriptGenerator后的结果传递给f2
-                    list = generator.GenerateTokens(f2);
-
                     // A new builder is created per call, so a formatter instance can be reused
                     // across scripts.
                     sb = new System.Text.StringBuilder();
 
                     //我们循环处理每一个token
-                    foreach (TSqlParserToken token in f2.ScriptTokenStream)
+                    foreach (TSqlParserToken token in f.ScriptTokenStream)
                     {
                         //T-SQL里实现语法高光染色
                         if (token.TokenType == TSqlTokenType.Identifier)
@@ -886,12 +878,7 @@ namespace belnetro.Util.Formatter.SourceCode
         /// </summary>
         public override string[] GetTokens()
         {
-            string[] names
-                
-                =
-               Enum.GetNames(typeof(Microsoft.SqlServer.TransactSql.ScriptDom.TSqlTokenType));
-
-            return names;
+            return Enum.GetNames(typeof(Microsoft.SqlServer.TransactSql.ScriptDom.TSqlTokenType));
         }
 
         #endregion Methods

@@ -15,7 +15,7 @@ namespace belnetro.Util.Formatter.SourceCode
 
             // The highlighted markup is wrapped in a code element inside a div with class
             // divVBCode.
-            return new StringBuilder("<div class=\"divVBCode\" >" + "<code>" + sb.ToString() + "</code>" + "</div>");
+            return new StringBuilder("<div class=\"divVBCode\" ><code>" + sb.ToString() + "</code></div>");
         }
 
 
@@ -56,7 +56,7 @@ namespace belnetro.Util.Formatter.SourceCode
                             // The CSS class is "VB" plus the enum member name, for example
                             // "VBStringLiteral". Renaming a TokenType member changes the class the
                             // stylesheet must match.
-                            htmlBuilder.Append("<span" + " class=\"VB" + tk.ToString() + "\">" + encodedText + "</span>");
+                            htmlBuilder.Append("<span class=\"VB" + tk + "\">" + encodedText + "</span>");
                             break;
                     }
                 });
@@ -194,14 +194,14 @@ namespace belnetro.Util.Formatter.SourceCode
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.AsNewClause) ||
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.SimpleAsClause) ||
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.GetTypeExpression) ||
-                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ObjectCreationExpression && token.GetNextToken(false, false, false).Kind() != SyntaxKind.OpenParenToken) ||
-                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.GetPreviousToken(false, false, false).Kind() == SyntaxKind.DotToken) ||
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ObjectCreationExpression && token.GetNextToken().Kind() != SyntaxKind.OpenParenToken) ||
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.GetPreviousToken().Kind() == SyntaxKind.DotToken) ||
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.InheritsStatement || token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ImplementsStatement || token.Parent.Kind() == SyntaxKind.GenericName) ||
                             (token.Parent.Kind() == SyntaxKind.GenericName && token.Parent.Parent.Kind() == SyntaxKind.GetTypeExpression) ||
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.CTypeExpression || token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.DirectCastExpression || token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.TryCastExpression) ||
                             (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.TypeArgumentList) ||
-                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ArgumentList && token.Parent.Parent.Parent.Kind() == SyntaxKind.ImplementsClause && !(token.GetPreviousToken(false, false, false).Kind() == SyntaxKind.DotToken || Char.IsLower(token.ToString()[0]))) ||
-                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ArgumentList && !(token.GetPreviousToken(false, false, false).Kind() == SyntaxKind.DotToken || Char.IsLower(token.ToString()[0])));
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ArgumentList && token.Parent.Parent.Parent.Kind() == SyntaxKind.ImplementsClause && !(token.GetPreviousToken().Kind() == SyntaxKind.DotToken || Char.IsLower(token.ToString()[0]))) ||
+                            (token.Parent.Kind() == SyntaxKind.IdentifierName && token.Parent.Parent.Kind() == SyntaxKind.ArgumentList && !(token.GetPreviousToken().Kind() == SyntaxKind.DotToken || Char.IsLower(token.ToString()[0])));
                         // A match is styled as an identifier and anything else is written as plain
                         // text. Either way the token text is still emitted.
                         if (isTypeName)
